@@ -1,0 +1,6 @@
+public class EventBase
+{
+    public EventBase()
+    {
+    }
+}

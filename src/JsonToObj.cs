@@ -1,0 +1,85 @@
+using System;
+
+public class JsonToObj {
+    public RecordUserOperationResult operationResultInfo;
+    public HotPointListInfo hotPointListInfo;
+    public PriceListInfo priceListInfo;
+    public AdvertiseListInfo advertiseListInfo;
+    public EvaluateListInfo evaluateListInfo;
+    public InitInfo initInfo;
+    public SetID setid;
+
+    private string json;
+    public bool IsJsonNull
+    {
+        get  { return json == null || json.Equals(string.Empty); }
+    }
+    public JsonToObj(string json)
+    {
+        this.json = json;
+
+    }
+    public JsonToObj(string ajson,string _type)
+    {
+        switch (_type)
+        {
+            case "Init":
+                initInfo = ReadFileTool.JsonToClass<InitInfo>(ajson);
+                break;
+            case "Opertation":
+                operationResultInfo = ReadFileTool.JsonToClass<RecordUserOperationResult>(ajson);
+                break;
+            case "setid":
+                setid = ReadFileTool.JsonToClass<SetID>(ajson);
+                break;
+            case "HotPointList":
+                hotPointListInfo = ReadFileTool.JsonToClass<HotPointListInfo>(ajson);
+                break;
+            case "PriceList":
+                priceListInfo = ReadFileTool.JsonToClass<PriceListInfo>(ajson);
+                break;
+            case "AdvertiseList":
+                advertiseListInfo = ReadFileTool.JsonToClass<AdvertiseListInfo>(ajson);
+                break;
+            case "EvaluateList":
+                evaluateListInfo = ReadFileTool.JsonToClass<EvaluateListInfo>(ajson);
+                break;
+
+        }
+
+    }
+    /// <summary>
+    /// 生成为Form类型
+    /// </summary>
+    /// <returns></returns>
+    public Form JsonToForm() {
+        return ReadFileTool.JsonToClass<Form>(json);
+    }
+    public RecordUserOperationResult JsonToRecordUserOperation()
+    {
+        return ReadFileTool.JsonToClass<RecordUserOperationResult>(json);
+    }
+    /// <summary>
+    /// 生成为Location类型
+    /// </summary>
+    /// <returns></returns>
+    public Location JsonToLocation()
+    {
+        return ReadFileTool.JsonToClass<Location>(json);
+    }
+    /// <summary>
+    /// 生成为4SSSInfo类型
+    /// </summary>
+    /// <returns></returns>
+    public SSSSInfo[] JsonTo4S()
+    {
+        Agency lcs = ReadFileTool.JsonToClass<Agency>(json);
+        return lcs.dealers;
+
+    }
+    public CarInfo[] JsonToCarInfo()
+    {
+        Agency lcs = ReadFileTool.JsonToClass<Agency>(json);
+        return lcs.cars;
+    }
+}
