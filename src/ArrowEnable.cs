@@ -51,7 +51,7 @@ public class ArrowEnable : MonoBehaviour
 
     public void Off()
     {
-        Image[] images = arrow.GetComponentsInChildren<Image>();
+        Image[] images = arrow.GetComponentsInChildren<Image>(true);
         // Needs at least two Images under the arrow, or this throws IndexOutOfRangeException.
         images[0].enabled = false;
         images[1].enabled = false;
@@ -60,7 +60,7 @@ public class ArrowEnable : MonoBehaviour
     public void Open()
     {
         active = true;
-        Image[] images = arrow.GetComponentsInChildren<Image>();
+        Image[] images = arrow.GetComponentsInChildren<Image>(true);
         images[0].enabled = true;
         images[1].enabled = true;
     }

@@ -94,7 +94,7 @@ public class BackToApp : MonoBehaviour {
         //根据Android平台的返回键。
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            AndroidBackApp();
+            BackMethod();
         }
     }
 

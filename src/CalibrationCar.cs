@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Tangzx.ABSystem;
 
 /// <summary>
 /// Moves this transform between its recorded pose and targetPos, easing a fraction rotateSpeed of

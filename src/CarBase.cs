@@ -165,7 +165,8 @@ public class CarBase
     /// </summary>
     public void InitOutCar()
     {
-
+        InitColor();
+        InitHub();
 
     }
     /// <summary>
@@ -382,6 +383,7 @@ public class CarBase
     {
         uiManager.BtnsDic[ButtonName.BtnEnquiry].window.GetComponent<EnquiryUI>().Init();
         uiManager.BtnsDic[ButtonName.BtnBookDrive].window.GetComponent<TryDriveUI>().Init();
+        uiManager.BtnsDic[ButtonName.BtnAgency].window.GetComponent<DealerUI>().Init();
     }
     /// <summary>
     /// Components update in dictionary order. Adding or removing a component during this loop
@@ -419,7 +421,7 @@ public class CarBase
             GameObject.Destroy(parent.GetChild(i).gameObject);
         }
 
-        parent = uiManager.windowPrice.transform;
+        parent = uiManager.windowPrice.transform.Find("Mask/Grid");
         for (int i = 1; i < parent.childCount; i++)
         {
             GameObject.Destroy(parent.GetChild(i).gameObject);

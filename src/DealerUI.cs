@@ -82,7 +82,7 @@ public class DealerUI : FormUI
         bool permission = GlobalControl.permission.agency == "1";
         if (!permission)
         {
-            GameObject btn = UImanager.Instance().BtnsDic[ButtonName.BtnEnquiry].btnGO;
+            GameObject btn = UImanager.Instance().BtnsDic[ButtonName.BtnAgency].btnGO;
             GameObject select = btn.transform.GetChild(0).gameObject;
             HintManager.Instance.Show(new HintMode(GlobalControl.DocumentDic["Coming"].Content, delegate () {
                 select.SetActive(false);

@@ -1,0 +1,3 @@
+public delegate void AlertCallBack();
+
+public delegate void JTOCallback(JsonToObj jsonToObj);

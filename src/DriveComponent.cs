@@ -1,0 +1,99 @@
+using UnityEngine;
+
+/// <summary>
+/// The speed, endurance and braking tests. IsRunning is 0 when stopped, 1 while braking and 2
+/// while driving forward. Update drives DriveCar's read-outs from DriveCar's curves: the car speeds
+/// up along the speed curve to top speed, then runs on evenly; braking slows it down to a stop
+/// over the brake-distance curve's length.
+/// </summary>
+public class DriveComponent : BaseComponent
+{
+    public int IsRunning = 0;
+    private DriveCar driveCar;
+    private CalibrationCar calibrationCar;
+    private float currentTime;
+    private float brakeTime;
+    private float brakeVelocity;
+
+    public DriveComponent()
+    {
+        componentType = COMPONENT_TYPE.DriveComponent;
+    }
+
+    public override void InitComponent()
+    {
+        base.InitComponent();
+        driveCar = GameObject.FindObjectOfType<DriveCar>();
+        calibrationCar = owner.CarModel.parent.GetComponent<CalibrationCar>();
+    }
+
+    /// <summary>
+    /// 1 starts driving forward from a stop; -1 brakes the running car.
+    /// </summary>
+    public void TestDriveCar(int accelerateOrDecelerate)
+    {
+        ModelComponent model = owner.GetComponent<ModelComponent>();
+        if (accelerateOrDecelerate == 1)
+        {
+            IsRunning = 2;
+            currentTime = 0;
+            model.Road.gameObject.SetActive(true);
+            driveCar.transform.localScale = Vector3.one;
+            driveCar.SetBreakUIActive(false);
+            calibrationCar.MoveCar(true);
+        }
+        else if (accelerateOrDecelerate == -1)
+        {
+            IsRunning = 1;
+            brakeTime = 0;
+            brakeVelocity = Velocity();
+            driveCar.SetBreakUIActive(true);
+        }
+        AudioManager.Instance().PlaySingleAudio(AudioName.CarEngine, true);
+    }
+
+    public void StopDriveCar()
+    {
+        IsRunning = 0;
+        owner.GetComponent<ModelComponent>().Road.gameObject.SetActive(false);
+        driveCar.SetBreakUIActive(false);
+        driveCar.transform.localScale = Vector3.zero;
+        AudioManager.Instance().StopSingleAudio();
+        calibrationCar.MoveCar(false);
+    }
+
+    public override void Update()
+    {
+        base.Update();
+        if (IsRunning == 2)
+        {
+            currentTime += Time.deltaTime;
+            driveCar.RefreshData(currentTime < driveCar.maxSpeedTime ? 1 : 0, currentTime, Velocity());
+        }
+        else if (IsRunning == 1)
+        {
+            float brakeLength = driveCar.brakeDis.keys[driveCar.brakeDis.keys.Length - 1].time;
+            brakeTime = Mathf.Min(brakeTime + Time.deltaTime, brakeLength);
+            float velocity = brakeVelocity * (1 - brakeTime / brakeLength);
+            driveCar.RefreshData(-1, driveCar.maxSpeedTime + brakeTime, velocity);
+            if (brakeTime >= brakeLength)
+            {
+                IsRunning = 0;
+                AudioManager.Instance().StopSingleAudio();
+                return;
+            }
+        }
+        if (IsRunning != 0 && !AudioManager.Instance().CurrentClipIsPlaying())
+        {
+            AudioManager.Instance().PlaySingleAudio(AudioName.CarEngine, true);
+        }
+    }
+
+    /// <summary>
+    /// The speed curve's value now, held at top speed once maxSpeedTime has passed.
+    /// </summary>
+    private float Velocity()
+    {
+        return driveCar.speed.Evaluate(Mathf.Min(currentTime, driveCar.maxSpeedTime));
+    }
+}

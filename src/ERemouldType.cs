@@ -1,0 +1,5 @@
+public enum ERemouldType
+{
+    Wheel,
+    Window
+}

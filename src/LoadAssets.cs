@@ -1,0 +1,43 @@
+using System.Collections;
+using UnityEngine;
+using AssetBundles;
+
+/// <summary>
+/// Brings the car on: its bundle is downloaded (or read back) and decrypted, "<carid>Prefab" is
+/// instantiated, becomes the current car and is initialised, and the scene's helpers start.
+/// </summary>
+public class LoadAssets : MonoBehaviour
+{
+    public IEnumerator StartLoad(string url, string carID, string prefabName)
+    {
+        AssetBundleManager.isAnalysisFinish = false;
+        LoadSource.Instance.loadSourceTool_ByAB.CarBundleDownload(carID);
+        while (!AssetBundleManager.isAnalysisFinish)
+        {
+            yield return null;
+        }
+
+        AssetBundle carBundle = LoadSource.Instance.loadSourceTool_ByAB.GetAB();
+        GameObject carPrefab = Instantiate(carBundle.LoadAsset<GameObject>(prefabName));
+        carPrefab.name = prefabName;
+        carBundle.Unload(false);
+
+        CarBase car = MyCarManager.Instance().CarDic[carID];
+        car.CarModel = carPrefab.transform.Find(TableManager.Instance().FindData<CarNodeTable>(CarNodeName.CarModel).NodePath);
+        MyCarManager.Instance().CurrentCar = car;
+        car.InitCar();
+
+        UImanager uiManager = UImanager.Instance();
+        FindObjectOfType<ARreset>().Init();
+        uiManager.mainCanvas.transform.Find("arrow").GetComponent<Arrow>().Init();
+        carPrefab.GetComponentInChildren<ArrowEnable>().Init();
+        FindObjectOfType<DriveCar>().Init();
+        uiManager.windowAddCar.GetComponent<ChangeCar>().InitCarList();
+        foreach (UIFollowEffect follow in FindObjectsOfType<UIFollowEffect>())
+        {
+            follow.FollowStart();
+        }
+        uiManager.mainMenu.GetComponent<MainMenu>().Init();
+        LoadState.Instance.FinishLoad();
+    }
+}

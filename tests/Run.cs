@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using StandIn;
+using Start;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the start as a user would, against one stand-in server, with a fresh data folder a test.
+/// </summary>
+public static class Run
+{
+    public const string Car1 = "{\"appid\":\"demo\",\"carid\":\"1001\"}";
+    public static readonly List<string> Output = new List<string>();
+    static StandInServer server;
+
+    public static StandInServer Server
+    {
+        get
+        {
+            if (server == null)
+            {
+                server = StandInServer.Start(0);
+                Environment.SetEnvironmentVariable("WWW_SERVER", server.Url);
+            }
+            return server;
+        }
+    }
+
+    public static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "showroom-test-" + Guid.NewGuid().ToString("N"));
+    }
+
+    public static void Launch(string json, string data = null, string platform = "Android")
+    {
+        Server.Logs.Clear();
+        Output.Clear();
+        Host.Output = Output.Add;
+        Showroom.Launch(json, platform, data ?? NewData());
+    }
+
+    /// <summary>
+    /// A first run up to the car on show: the download is allowed when asked.
+    /// </summary>
+    public static void ShowCar(string json = Car1, string data = null, string platform = "Android")
+    {
+        Launch(json, data, platform);
+        Do("wait 1", "click Canvas_SDK/WindowAlert/BtnRetry", "wait 4");
+    }
+
+    public static void Do(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Showroom.Do(line);
+        }
+    }
+
+    public static GameObject Find(string path)
+    {
+        return GameObject.Find(path);
+    }
+
+    public static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<Text>().text;
+    }
+
+    public static bool Shown(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+}
