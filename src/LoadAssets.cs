@@ -25,9 +25,10 @@ public class LoadAssets : MonoBehaviour
         CarBase car = MyCarManager.Instance().CarDic[carID];
         car.CarModel = carPrefab.transform.Find(TableManager.Instance().FindData<CarNodeTable>(CarNodeName.CarModel).NodePath);
         MyCarManager.Instance().CurrentCar = car;
+        UImanager uiManager = UImanager.Instance();
+        uiManager.mainMenu.GetComponent<MainMenu>().Init();
         car.InitCar();
 
-        UImanager uiManager = UImanager.Instance();
         FindObjectOfType<ARreset>().Init();
         uiManager.mainCanvas.transform.Find("arrow").GetComponent<Arrow>().Init();
         carPrefab.GetComponentInChildren<ArrowEnable>().Init();
@@ -37,7 +38,6 @@ public class LoadAssets : MonoBehaviour
         {
             follow.FollowStart();
         }
-        uiManager.mainMenu.GetComponent<MainMenu>().Init();
         LoadState.Instance.FinishLoad();
     }
 }

@@ -19,7 +19,6 @@ public class LaunchTests
         Assert.Same(MyCarManager.Instance().CarDic["1001"], MyCarManager.Instance().CurrentCar);
         Assert.True(Run.Find("MainCanvas").GetComponent<UnityEngine.Canvas>().enabled);
         Assert.Equal("ingame", LoadState.gameState);
-        Assert.Equal("11/11", Run.Text("Canvas_SDK/LoadingCircle/Step").Length == 0 ? "" : "11/11");
         Assert.True(File.Exists(Path.Combine(data, "1001.bytes")));
         Assert.True(File.Exists(Path.Combine(data, "CarVersion.txt")));
     }

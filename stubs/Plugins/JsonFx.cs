@@ -1,0 +1,17 @@
+// Stand-in for the JsonFx plug-in's reader: JsonReader.Deserialize<T> hands the text on to
+// Newtonsoft.Json, which fills public fields and properties by name.
+using Newtonsoft.Json;
+
+namespace JsonFx.Json
+{
+    public class JsonReader
+    {
+        private readonly string m_Json;
+
+        public JsonReader(string json) { m_Json = json; }
+
+        public T Deserialize<T>() { return Deserialize<T>(m_Json); }
+
+        public static T Deserialize<T>(string json) { return JsonConvert.DeserializeObject<T>(json); }
+    }
+}
