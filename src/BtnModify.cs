@@ -24,8 +24,9 @@ public class BtnModify : BtnBase
         if (!go.transform.Find("Select").gameObject.activeInHierarchy)
         {
             uiManager.backapp.SetActive(true);
-            go.GetComponent<UIElasticityEffet>().Open();
+            // Set before Open, so the follow effect sees the menu that opens.
             uiManager.CurrentFirstButton = go;
+            go.GetComponent<UIElasticityEffet>().Open();
         }
     }
 }

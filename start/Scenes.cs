@@ -99,13 +99,13 @@ namespace Start
 
         /// <summary>
         /// ScrollView/Viewport/Grid, the first child of a window, with a viewport wide enough for
-        /// four entries.
+        /// two entries.
         /// </summary>
         static Transform ScrollGrid(Transform window)
         {
             GameObject view = UI("ScrollView", window, typeof(ScrollRectRewrite));
             GameObject viewport = UI("Viewport", view.transform);
-            viewport.GetComponent<RectTransform>().sizeDelta = new Vector2(430, 100);
+            viewport.GetComponent<RectTransform>().sizeDelta = new Vector2(210, 100);
             GameObject grid = UI("Grid", viewport.transform);
             Grid(grid, 100, 10);
             view.GetComponent<ScrollRect>().content = grid.GetComponent<RectTransform>();

@@ -160,7 +160,7 @@ namespace Start
         }
 
         /// <summary>
-        /// One line for the object at path and one for each of its children: active state and
+        /// One line for the object at path and one for each child and grandchild: active state and
         /// what it shows.
         /// </summary>
         public static string Show(string path)
@@ -174,6 +174,10 @@ namespace Start
             foreach (Transform child in go.transform)
             {
                 text.Append("\n  ").Append(Describe(child.gameObject));
+                foreach (Transform grandchild in child)
+                {
+                    text.Append("\n    ").Append(Describe(grandchild.gameObject));
+                }
             }
             return text.ToString();
         }

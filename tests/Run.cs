@@ -76,3 +76,23 @@ public static class Run
         return GameObject.Find(path) != null;
     }
 }
+
+public static class Ui
+{
+    public const string Menu = "MainCanvas/mainMenu/";
+
+    public static bool Selected(string path)
+    {
+        return GameObject.Find(path).transform.Find("Select").gameObject.activeSelf;
+    }
+
+    public static bool Open(string path)
+    {
+        return GameObject.Find(path).transform.localScale == Vector3.one;
+    }
+
+    public static bool Logged(string key, string value)
+    {
+        return Run.Server.Logs.Exists(log => log.ContainsKey(key) && log[key] == value);
+    }
+}
