@@ -296,6 +296,9 @@ public class WatchLogManager
 				case "decelerate_test":
 					post.Add("decelerate_test", _value);
 					break;
+				case "mileage_test":
+					post.Add("mileage_test", _value);
+					break;
 				case "share_open":
 					post.Add("share_open", "1");
 					break;

@@ -17,6 +17,7 @@ public static class Run
     public const string Car1 = "{\"appid\":\"demo\",\"carid\":\"1001\"}";
     public static readonly List<string> Output = new List<string>();
     static StandInServer server;
+    static int logsBefore;
 
     public static StandInServer Server
     {
@@ -38,7 +39,7 @@ public static class Run
 
     public static void Launch(string json, string data = null, string platform = "Android")
     {
-        Server.Logs.Clear();
+        logsBefore = Server.Logs.Count;
         Output.Clear();
         Host.Output = Output.Add;
         Showroom.Launch(json, platform, data ?? NewData());
@@ -51,6 +52,15 @@ public static class Run
     {
         Launch(json, data, platform);
         Do("wait 1", "click Canvas_SDK/WindowAlert/BtnRetry", "wait 4");
+    }
+
+    /// <summary>
+    /// The log service's records since this run's launch.
+    /// </summary>
+    public static List<Dictionary<string, string>> Logs()
+    {
+        List<Dictionary<string, string>> logs = Server.Logs;
+        return logs.GetRange(logsBefore, logs.Count - logsBefore);
     }
 
     public static void Do(params string[] lines)
@@ -93,6 +103,6 @@ public static class Ui
 
     public static bool Logged(string key, string value)
     {
-        return Run.Server.Logs.Exists(log => log.ContainsKey(key) && log[key] == value);
+        return Run.Logs().Exists(log => log.ContainsKey(key) && log[key] == value);
     }
 }
