@@ -36,6 +36,17 @@ public class Billboard : MonoBehaviour
     /// </summary>
     void SetBillboardTarget(Transform[] targetTfs)
     {
+        // The labels of the car before give way to the new targets' labels.
+        if (billboardItems != null)
+        {
+            foreach (BillboardItem item in billboardItems)
+            {
+                if (item != null)
+                {
+                    Destroy(item.gameObject);
+                }
+            }
+        }
         this.targetTfs = targetTfs;
 
         count = targetTfs.Length;

@@ -76,6 +76,15 @@ public static class Run
         return GameObject.Find(path);
     }
 
+    /// <summary>
+    /// The object at path, shown or not.
+    /// </summary>
+    public static Transform Node(string path)
+    {
+        int slash = path.IndexOf('/');
+        return GameObject.Find(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1));
+    }
+
     public static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<Text>().text;
