@@ -38,8 +38,8 @@ public class AlertUI : MonoBehaviour
         LoadingCircle = this.transform.parent.Find("LoadingCircle").gameObject;
     }
     /// <summary>
-    /// alertType is left unchanged here. Because the button handler checks alertType before
-    /// netType, a value left over from an earlier callback alert still takes priority.
+    /// The type is the alert type too ("GoBack", "NotReachable"), so the buttons act on this
+    /// alert rather than on a type left over from an earlier one.
     /// </summary>
     public void SetAlert(string headstr, string contentstr,string _netType)
     {
@@ -47,6 +47,7 @@ public class AlertUI : MonoBehaviour
         head.text = headstr;
         content.text = contentstr;
         netType = _netType;
+        alertType = _netType;
     }
     public void SetAlert(string headstr, string contentstr,string alertType,AlertCallBack callback)
     {
@@ -88,6 +89,9 @@ public class AlertUI : MonoBehaviour
         }
         else if (go == btnRetry.gameObject)
         {
+            // The alert closes before every retry branch, so an alert that the retry raises
+            // again stays shown.
+            this.gameObject.SetActive(false);
             if (alertType.Equals("IsAllowRefresh"))
             {
                 IsAgree = 1;
@@ -122,9 +126,6 @@ public class AlertUI : MonoBehaviour
                         break;
                 }
             }
-            // The alert closes after every retry branch, including after the refresh callback has
-            // run.
-            this.gameObject.SetActive(false);
         }
     }
 }

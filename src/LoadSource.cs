@@ -85,6 +85,7 @@ public class LoadSource : DoNetCheck
     public void InitLoadSource()
     {
         Instance = this;
+        LoadState.gameState = "start";
         if (Application.platform == RuntimePlatform.Android)          //屏幕锚定横屏
         {
             Screen.orientation = ScreenOrientation.LandscapeLeft;

@@ -1,5 +1,5 @@
 // Starts the showroom as the phone app would: `dotnet run --project start -- '<json>' [--platform
-// Android|WebGL|Editor] [--data FOLDER]`, then reads input lines from standard input. Without
+// Android|WebGL|Editor] [--data FOLDER] [--offline]`, then reads input lines from standard input. Without
 // WWW_SERVER set, it starts the stand-in server itself and points WWW at it.
 using System;
 using System.IO;
@@ -15,15 +15,20 @@ namespace Start
             string json = args.Length > 0 ? args[0] : string.Empty;
             string platform = "Android";
             string data = Path.Combine(Path.GetTempPath(), "showroom-data");
-            for (int i = 1; i + 1 < args.Length; i += 2)
+            NetworkReachability network = NetworkReachability.ReachableViaLocalAreaNetwork;
+            for (int i = 1; i < args.Length; i++)
             {
-                if (args[i] == "--platform")
+                if (args[i] == "--platform" && i + 1 < args.Length)
                 {
-                    platform = args[i + 1];
+                    platform = args[++i];
                 }
-                else if (args[i] == "--data")
+                else if (args[i] == "--data" && i + 1 < args.Length)
                 {
-                    data = args[i + 1];
+                    data = args[++i];
+                }
+                else if (args[i] == "--offline")
+                {
+                    network = NetworkReachability.NotReachable;
                 }
             }
 
@@ -33,7 +38,7 @@ namespace Start
                 server = StandInServer.Start(0);
                 Environment.SetEnvironmentVariable("WWW_SERVER", server.Url);
             }
-            Showroom.Launch(json, platform, Path.GetFullPath(data));
+            Showroom.Launch(json, platform, Path.GetFullPath(data), network);
             string line;
             while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
             {

@@ -9,6 +9,12 @@ namespace Start
 {
     public static class Scenes
     {
+        /// <summary>
+        /// CarSelect's Inspector IDs, which the editor uses instead of the phone app's SetID.
+        /// </summary>
+        public static string TestCarID = string.Empty;
+        public static string TestMediaID = string.Empty;
+
         public static void Register()
         {
             GameObject hotspotPanel = Host.RegisterPrefab("HotPimgCanvas", BuildHotspotPanel);
@@ -198,6 +204,7 @@ namespace Start
             alert.content = Label("Content", alertWindow.transform);
             alert.btnQuit = UI("BtnQuit", alertWindow.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
             alert.btnRetry = UI("BtnRetry", alertWindow.transform, typeof(Image), typeof(Button)).GetComponent<Button>();
+            alert.alertType = string.Empty;
 
             GameObject loadui = UI("LoadUI", canvas.transform);
             Label("Text", loadui.transform);
@@ -217,6 +224,8 @@ namespace Start
 
             GameObject manager = Obj("LoadManager", null, typeof(LoadSource), typeof(CarSelect), typeof(SceneSelect), typeof(LoadState));
             manager.GetComponent<LoadState>().loadui = loadui;
+            manager.GetComponent<CarSelect>().testCarID = TestCarID;
+            manager.GetComponent<CarSelect>().testMediaID = TestMediaID;
 
             GameObject phoneCamera = Obj("PhoneCamera", null, typeof(STMyCam));
             phoneCamera.GetComponent<STMyCam>().enabled = false;

@@ -16,12 +16,23 @@ namespace Start
 
         /// <summary>
         /// Sets the platform ("Android", "WebGL" or "Editor") and the data folder, builds the start
-        /// scene and hands the JSON to CarSelect.SetID, as the phone app does. The stand-in server
+        /// scene and hands the JSON to CarSelect.SetID, as the phone app does; in the editor, which
+        /// has no phone app, the IDs are CarSelect's Inspector values instead. The stand-in server
         /// must be reachable through WWW_SERVER.
         /// </summary>
         public static void Launch(string json, string platform, string dataPath)
         {
+            Launch(json, platform, dataPath, NetworkReachability.ReachableViaLocalAreaNetwork);
+        }
+
+        public static void Launch(string json, string platform, string dataPath, NetworkReachability network)
+        {
             Host.Reset();
+            Application.internetReachability = network;
+            bool editor = platform == "Editor";
+            SetID ids = editor ? new JsonToObj(json, "setid").setid : null;
+            Scenes.TestCarID = ids != null && ids.carid != null ? ids.carid : string.Empty;
+            Scenes.TestMediaID = ids != null && ids.appid != null ? ids.appid : string.Empty;
             fingers = new Touch[0];
             Application.platform = platform == "WebGL" ? RuntimePlatform.WebGLPlayer
                 : platform == "Editor" ? RuntimePlatform.OSXEditor : RuntimePlatform.Android;
@@ -31,7 +42,10 @@ namespace Start
             UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
             Host.Frame();
             Host.Frame();
-            CarSelect.Instance.SetID(json);
+            if (!editor)
+            {
+                CarSelect.Instance.SetID(json);
+            }
             Host.Frame();
         }
 

@@ -37,12 +37,12 @@ public static class Run
         return Path.Combine(Path.GetTempPath(), "showroom-test-" + Guid.NewGuid().ToString("N"));
     }
 
-    public static void Launch(string json, string data = null, string platform = "Android")
+    public static void Launch(string json, string data = null, string platform = "Android", NetworkReachability network = NetworkReachability.ReachableViaLocalAreaNetwork)
     {
         logsBefore = Server.Logs.Count;
         Output.Clear();
         Host.Output = Output.Add;
-        Showroom.Launch(json, platform, data ?? NewData());
+        Showroom.Launch(json, platform, data ?? NewData(), network);
     }
 
     /// <summary>
