@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -13,7 +14,19 @@ public class LaunchTests
         Assert.Equal("demo", GlobalControl.appId);
         Assert.True(Run.Shown("Canvas_SDK/WindowAlert"));
         Assert.Equal(GlobalControl.DocumentDic["NeedRefresh"].Head, Run.Text("Canvas_SDK/WindowAlert/Head"));
-        Run.Do("click Canvas_SDK/WindowAlert/BtnRetry", "wait 4");
+        Run.Do("click Canvas_SDK/WindowAlert/BtnRetry");
+        List<string> steps = new List<string>();
+        for (int frame = 0; frame < 100 && Run.Shown("Canvas_SDK/LoadingCircle/Step"); frame++)
+        {
+            string step = Run.Text("Canvas_SDK/LoadingCircle/Step");
+            if (!steps.Contains(step))
+            {
+                steps.Add(step);
+            }
+            UnityEngine.Host.Frame();
+        }
+        Assert.Equal("3/11,4/11,5/11,6/11,7/11,8/11,9/11,10/11", string.Join(",", steps));
+        Run.Do("wait 4");
 
         Assert.True(Run.Shown("1001Prefab"));
         Assert.Same(MyCarManager.Instance().CarDic["1001"], MyCarManager.Instance().CurrentCar);
