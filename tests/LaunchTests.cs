@@ -32,6 +32,7 @@ public class LaunchTests
         Assert.Same(MyCarManager.Instance().CarDic["1001"], MyCarManager.Instance().CurrentCar);
         Assert.True(Run.Find("MainCanvas").GetComponent<UnityEngine.Canvas>().enabled);
         Assert.Equal("ingame", LoadState.gameState);
+        Assert.True(GlobalControl.newDown);
         Assert.True(File.Exists(Path.Combine(data, "1001.bytes")));
         Assert.True(File.Exists(Path.Combine(data, "CarVersion.txt")));
     }
@@ -44,7 +45,7 @@ public class LaunchTests
         Run.Launch(Run.Car1, data);
         Run.Do("wait 4");
         Assert.True(Run.Shown("1001Prefab"));
-        Assert.DoesNotContain(Run.Output, line => line.Contains("NeedRefresh"));
+        Assert.False(GlobalControl.newDown);
         Assert.False(Run.Shown("Canvas_SDK/WindowAlert"));
     }
 
