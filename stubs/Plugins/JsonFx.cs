@@ -6,12 +6,6 @@ namespace JsonFx.Json
 {
     public class JsonReader
     {
-        private readonly string m_Json;
-
-        public JsonReader(string json) { m_Json = json; }
-
-        public T Deserialize<T>() { return Deserialize<T>(m_Json); }
-
         public static T Deserialize<T>(string json) { return JsonConvert.DeserializeObject<T>(json); }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the iTween plug-in: MoveTo/ScaleTo add a tween component to the target that moves its
-// world position (or scales its local scale) towards the target value over "time" seconds after
-// "delay", with an ease and an optional loop ("loop" restarts, "pingPong" goes back and forth).
+// world position (or scales its local scale) towards the target value over "time" seconds, with an
+// ease and an optional loop ("pingPong" goes back and forth).
 using System;
 using System.Collections;
 using UnityEngine;
@@ -10,25 +10,17 @@ public class iTween : MonoBehaviour
     public enum LoopType
     {
         none,
-        loop,
         pingPong
     }
 
     public enum EaseType
     {
         linear,
-        easeInQuad,
-        easeOutQuad,
-        easeInOutQuad,
-        easeInSine,
-        easeOutSine,
-        easeInOutSine,
         easeOutExpo
     }
 
     public string type;
     public float time = 1f;
-    public float delay;
     public LoopType loopType = LoopType.none;
     public EaseType easeType = EaseType.easeOutExpo;
     public Vector3 to;
@@ -46,11 +38,6 @@ public class iTween : MonoBehaviour
     public static void MoveTo(GameObject target, Hashtable args) { Launch(target, "move", "position", args); }
     public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, "scale", "scale", args); }
 
-    public static void Stop(GameObject target)
-    {
-        foreach (iTween t in target.GetComponents<iTween>()) t.Finish();
-    }
-
     private static void Launch(GameObject target, string type, string key, Hashtable args)
     {
         foreach (iTween old in target.GetComponents<iTween>())
@@ -61,7 +48,6 @@ public class iTween : MonoBehaviour
         tw.type = type;
         tw.to = args[key] is Transform tr ? (type == "move" ? tr.position : tr.localScale) : (Vector3)args[key];
         if (args.ContainsKey("time")) tw.time = Convert.ToSingle(args["time"]);
-        if (args.ContainsKey("delay")) tw.delay = Convert.ToSingle(args["delay"]);
         if (args.ContainsKey("looptype")) tw.loopType = Parse<LoopType>(args["looptype"]);
         if (args.ContainsKey("easetype")) tw.easeType = Parse<EaseType>(args["easetype"]);
     }
@@ -90,11 +76,6 @@ public class iTween : MonoBehaviour
 
     private void Update()
     {
-        if (delay > 0f)
-        {
-            delay -= Time.deltaTime;
-            return;
-        }
         if (!running)
         {
             running = true;
@@ -108,10 +89,6 @@ public class iTween : MonoBehaviour
         {
             case LoopType.none:
                 Finish();
-                break;
-            case LoopType.loop:
-                Current = from;
-                elapsed = 0f;
                 break;
             case LoopType.pingPong:
                 Vector3 t = from;
@@ -127,12 +104,6 @@ public class iTween : MonoBehaviour
         switch (easeType)
         {
             case EaseType.linear: return p;
-            case EaseType.easeInQuad: return p * p;
-            case EaseType.easeOutQuad: return p * (2f - p);
-            case EaseType.easeInOutQuad: return p < 0.5f ? 2f * p * p : -1f + (4f - 2f * p) * p;
-            case EaseType.easeInSine: return 1f - Mathf.Cos(p * Mathf.PI / 2f);
-            case EaseType.easeOutSine: return Mathf.Sin(p * Mathf.PI / 2f);
-            case EaseType.easeInOutSine: return -0.5f * (Mathf.Cos(Mathf.PI * p) - 1f);
             default: return p >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * p);
         }
     }

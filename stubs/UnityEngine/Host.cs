@@ -68,9 +68,7 @@ namespace UnityEngine
             {
                 List<EventSystems.IPointerClickHandler> handlers = Handlers<EventSystems.IPointerClickHandler>(t.gameObject);
                 if (handlers.Count == 0) continue;
-                EventSystems.PointerEventData data = NewPointer(go);
-                data.pointerPress = t.gameObject;
-                data.clickCount = 1;
+                EventSystems.PointerEventData data = new EventSystems.PointerEventData();
                 foreach (EventSystems.IPointerClickHandler h in handlers) Runtime.SafeCall(() => h.OnPointerClick(data));
                 return true;
             }
@@ -84,29 +82,14 @@ namespace UnityEngine
             {
                 GameObject target = t.gameObject;
                 if (Handlers<EventSystems.IDragHandler>(target).Count == 0) continue;
-                EventSystems.PointerEventData data = NewPointer(go);
-                data.pointerDrag = target;
-                data.dragging = true;
+                EventSystems.PointerEventData data = new EventSystems.PointerEventData();
                 foreach (var h in Handlers<EventSystems.IBeginDragHandler>(target)) Runtime.SafeCall(() => h.OnBeginDrag(data));
                 data.delta = delta;
-                data.position = data.pressPosition + delta;
                 foreach (var h in Handlers<EventSystems.IDragHandler>(target)) Runtime.SafeCall(() => h.OnDrag(data));
-                data.dragging = false;
                 foreach (var h in Handlers<EventSystems.IEndDragHandler>(target)) Runtime.SafeCall(() => h.OnEndDrag(data));
                 return true;
             }
             return false;
-        }
-
-        private static EventSystems.PointerEventData NewPointer(GameObject go)
-        {
-            Vector3 p = go.transform.position;
-            EventSystems.PointerEventData data = new EventSystems.PointerEventData(EventSystems.EventSystem.current);
-            data.position = new Vector2(p.x, p.y);
-            data.pressPosition = data.position;
-            data.pointerEnter = go;
-            data.rawPointerPress = go;
-            return data;
         }
 
         private static List<T> Handlers<T>(GameObject go) where T : class
@@ -125,7 +108,6 @@ namespace UnityEngine
         {
             Runtime.ResetAll();
             AssetBundle.s_Loaded.Clear();
-            EventSystems.EventSystem.s_Current = null;
             FrameStep = 0.05f;
             Time.Reset();
             Input.Reset();

@@ -15,8 +15,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         public static Camera main
         {
@@ -31,8 +29,6 @@ namespace UnityEngine
         }
 
         public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
 
         private void HalfExtents(float z, out float halfW, out float halfH)
         {
@@ -54,30 +50,13 @@ namespace UnityEngine
             Vector3 v = WorldToViewportPoint(position);
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            HalfExtents(position.z, out float hw, out float hh);
-            Vector3 local = new Vector3((position.x - 0.5f) * 2f * hw, (position.y - 0.5f) * 2f * hh, position.z);
-            return transform.position + transform.rotation * local;
-        }
     }
 
     public class Renderer : Component
     {
-        [SerializeField] private bool m_RendererEnabled = true;
         [SerializeField] private Material[] m_SharedMaterials = new Material[0];
         [NonSerialized] private Material[] m_Instances;
         [NonSerialized] internal bool m_Visible;
-
-        public bool enabled
-        {
-            get { return m_RendererEnabled; }
-            set { m_RendererEnabled = value; }
-        }
-
-        internal override bool SelfEnabled { get { return m_RendererEnabled; } }
-        public bool isVisible { get { return m_Visible; } }
 
         public Material sharedMaterial
         {
@@ -90,12 +69,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_SharedMaterials.Clone(); }
-            set { m_SharedMaterials = value != null ? (Material[])value.Clone() : new Material[0]; m_Instances = null; }
-        }
-
         public Material material
         {
             get
@@ -104,17 +77,6 @@ namespace UnityEngine
                 return Instance(0);
             }
             set { sharedMaterial = value; }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                Material[] r = new Material[m_SharedMaterials.Length];
-                for (int i = 0; i < r.Length; i++) r[i] = Instance(i);
-                return r;
-            }
-            set { sharedMaterials = value; }
         }
 
         // Per-renderer copy of a shared material, made on first access as Unity does.
@@ -136,41 +98,15 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        [SerializeField] private List<Vector3> m_Positions = new List<Vector3>();
-
-        public bool useWorldSpace = true;
-
-        public int positionCount
-        {
-            get { return m_Positions.Count; }
-            set
-            {
-                while (m_Positions.Count < value) m_Positions.Add(Vector3.zero);
-                if (m_Positions.Count > value) m_Positions.RemoveRange(value, m_Positions.Count - value);
-            }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
-            if (index < 0) return;
-            if (index >= m_Positions.Count) positionCount = Mathf.Max(index + 1, 2);
-            m_Positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index) { return index >= 0 && index < m_Positions.Count ? m_Positions[index] : Vector3.zero; }
-
-        public void SetPositions(Vector3[] positions)
-        {
-            m_Positions.Clear();
-            m_Positions.AddRange(positions);
+            // Nothing is drawn, and nothing reads the points back.
         }
     }
 
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize;
     }
 
     public class Shader : Object
@@ -183,13 +119,9 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-
-        public Shader shader { get; set; }
 
         public Material(Shader shader)
         {
-            this.shader = shader;
             name = shader != null ? shader.name : "";
         }
 
@@ -198,7 +130,6 @@ namespace UnityEngine
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             CopyPropertiesFromMaterial(source);
         }
 
@@ -211,18 +142,14 @@ namespace UnityEngine
         public Texture GetTexture(string propertyName) { return m_Textures.TryGetValue(propertyName, out Texture t) ? t : null; }
         public void SetColor(string propertyName, Color value) { m_Colors[propertyName] = value; }
         public Color GetColor(string propertyName) { return m_Colors.TryGetValue(propertyName, out Color c) ? c : Color.white; }
-        public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { return m_Floats.TryGetValue(propertyName, out float f) ? f : 0f; }
 
         public void CopyPropertiesFromMaterial(Material mat)
         {
             if (mat == null) throw new ArgumentNullException("mat");
             m_Textures.Clear();
             m_Colors.Clear();
-            m_Floats.Clear();
             foreach (var kv in mat.m_Textures) m_Textures[kv.Key] = kv.Value;
             foreach (var kv in mat.m_Colors) m_Colors[kv.Key] = kv.Value;
-            foreach (var kv in mat.m_Floats) m_Floats[kv.Key] = kv.Value;
         }
     }
 
@@ -234,17 +161,11 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        private byte[] m_Raw;
-        private Color32[] m_Pixels;
-
         public Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
         }
-
-        // The encoded image bytes last loaded into this texture.
-        public byte[] GetRawTextureData() { return m_Raw ?? new byte[0]; }
 
         public bool LoadImage(byte[] data) { return LoadImage(data, false); }
 
@@ -253,8 +174,6 @@ namespace UnityEngine
             if (!ImageSize(data, out int w, out int h)) return false;
             width = w;
             height = h;
-            m_Raw = (byte[])data.Clone();
-            m_Pixels = null;
             return true;
         }
 
@@ -297,40 +216,16 @@ namespace UnityEngine
             return false;
         }
 
-        private Color32[] Pixels
-        {
-            get
-            {
-                if (m_Pixels == null || m_Pixels.Length != width * height) m_Pixels = new Color32[Math.Max(0, width * height)];
-                return m_Pixels;
-            }
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return x >= 0 && y >= 0 && x < width && y < height ? (Color)Pixels[y * width + x] : Color.clear;
-        }
-
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            // The stand-in has no frame buffer: the read area becomes opaque black.
-            Color32[] px = Pixels;
-            for (int y = Math.Max(0, destY); y < Math.Min(height, destY + (int)source.height); y++)
-            {
-                for (int x = Math.Max(0, destX); x < Math.Min(width, destX + (int)source.width); x++) px[y * width + x] = new Color32(0, 0, 0, 255);
-            }
+            // The stand-in has no frame buffer, and nothing reads the pixels back.
         }
 
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
         private Sprite()
         {
         }
@@ -339,9 +234,6 @@ namespace UnityEngine
         {
             return new Sprite
             {
-                texture = texture,
-                rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
                 name = texture != null ? texture.name : ""
             };
         }
@@ -349,31 +241,18 @@ namespace UnityEngine
 
     public struct WebCamDevice
     {
-        public WebCamDevice(string name, bool isFrontFacing)
-        {
-            this.name = name;
-            this.isFrontFacing = isFrontFacing;
-        }
-
         public string name { get; }
-        public bool isFrontFacing { get; }
     }
 
     public class WebCamTexture : Texture
     {
         public static WebCamDevice[] devices { get; set; } = new WebCamDevice[0];
 
-        public string deviceName { get; set; }
         public int requestedWidth { get; set; }
         public int requestedHeight { get; set; }
-        public bool isPlaying { get; private set; }
-
-        public WebCamTexture() : this("", 640, 480) { }
-        public WebCamTexture(string deviceName) : this(deviceName, 640, 480) { }
 
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight)
         {
-            this.deviceName = deviceName;
             this.requestedWidth = requestedWidth;
             this.requestedHeight = requestedHeight;
             width = 16;
@@ -382,28 +261,23 @@ namespace UnityEngine
 
         public void Play()
         {
-            isPlaying = true;
             width = requestedWidth;
             height = requestedHeight;
         }
 
-        public void Pause() { isPlaying = false; }
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 
     public class AudioClip : Object
     {
         public float length { get; private set; }
-        public int frequency { get; private set; }
-        public int channels { get; private set; }
-        public int samples { get { return (int)(length * frequency); } }
 
         internal AudioClip(string name, byte[] data, string ext)
         {
             this.name = name;
             if (data != null && data.Length > 44 && Encoding.ASCII.GetString(data, 0, 4) == "RIFF")
             {
-                // WAV: walk the chunks for "fmt " (channels, rate, byte rate) and "data".
+                // WAV: walk the chunks for "fmt " (byte rate) and "data".
                 int pos = 12;
                 int byteRate = 0;
                 while (pos + 8 <= data.Length)
@@ -412,8 +286,6 @@ namespace UnityEngine
                     int size = BitConverter.ToInt32(data, pos + 4);
                     if (id == "fmt " && pos + 20 <= data.Length)
                     {
-                        channels = BitConverter.ToInt16(data, pos + 10);
-                        frequency = BitConverter.ToInt32(data, pos + 12);
                         byteRate = BitConverter.ToInt32(data, pos + 16);
                     }
                     else if (id == "data")
@@ -428,7 +300,7 @@ namespace UnityEngine
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            AudioClip c = new AudioClip(name, null, null) { channels = channels, frequency = frequency };
+            AudioClip c = new AudioClip(name, null, null);
             c.length = frequency > 0 ? lengthSamples / (float)frequency : 0f;
             return c;
         }
@@ -438,10 +310,7 @@ namespace UnityEngine
     {
         [SerializeField] private AudioClip m_Clip;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public float volume = 1f;
-        public float pitch = 1f;
         [NonSerialized] private bool m_Playing;
         [NonSerialized] private double m_StartedAt;
 
@@ -473,12 +342,11 @@ namespace UnityEngine
             m_StartedAt = Time.s_Time;
         }
 
-        public void Pause() { m_Playing = false; }
         public void Stop() { m_Playing = false; }
 
         private void OnEnable()
         {
-            if (playOnAwake && m_Clip != null) Play();
+            if (m_Clip != null) Play();
         }
 
         private void OnDisable() { Stop(); }
@@ -526,31 +394,7 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return m_Keys.Count; } }
-
         private void Sort() { m_Keys.Sort((a, b) => a.time.CompareTo(b.time)); }
-
-        public int AddKey(Keyframe key)
-        {
-            foreach (Keyframe k in m_Keys) if (k.time == key.time) return -1;
-            m_Keys.Add(key);
-            Sort();
-            return m_Keys.IndexOf(key);
-        }
-
-        // Adds a key with smooth tangents: the slope between its neighbours.
-        public int AddKey(float time, float value)
-        {
-            int i = AddKey(new Keyframe(time, value));
-            if (i < 0) return i;
-            if (i > 0 && i < m_Keys.Count - 1)
-            {
-                Keyframe p = m_Keys[i - 1], n = m_Keys[i + 1];
-                float s = (n.value - p.value) / (n.time - p.time);
-                m_Keys[i] = new Keyframe(time, value, s, s);
-            }
-            return i;
-        }
 
         public float Evaluate(float time)
         {
@@ -572,29 +416,15 @@ namespace UnityEngine
             float h11 = s3 - s2;
             return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
         }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
     }
 
     public class TextAsset : Object
     {
         private readonly byte[] m_Bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
 
         public string text { get { return Decode(m_Bytes); } }
-        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
         public override string ToString() { return text; }
 
         internal static string Decode(byte[] b)
@@ -615,14 +445,8 @@ namespace UnityEngine.Video
 
     public enum VideoAudioOutputMode
     {
-        None = 0,
         AudioSource = 1,
-        Direct = 2,
-        APIOnly = 3
-    }
-
-    public class VideoClip : Object
-    {
+        Direct = 2
     }
 
     public class VideoPlayer : Behaviour
@@ -631,15 +455,11 @@ namespace UnityEngine.Video
 
         public VideoSource source = VideoSource.VideoClip;
         public string url;
-        public VideoClip clip;
         public VideoAudioOutputMode audioOutputMode = VideoAudioOutputMode.Direct;
-        public bool playOnAwake = true;
-        public bool isLooping;
 
         public event EventHandler prepareCompleted;
 
         public bool isPrepared { get; private set; }
-        public bool isPlaying { get; private set; }
         public Texture texture { get; private set; }
 
         // Preparation completes on the next frame.
@@ -650,24 +470,16 @@ namespace UnityEngine.Video
             {
                 if (m_Destroyed || isPrepared) return;
                 isPrepared = true;
-                texture = new Texture2D(1280, 720) { name = url ?? (clip != null ? clip.name : "") };
+                texture = new Texture2D(1280, 720) { name = url ?? "" };
                 prepareCompleted?.Invoke(this);
             });
         }
 
         public void Play()
         {
-            isPlaying = true;
             if (!isPrepared) Prepare();
         }
 
-        public void Pause() { isPlaying = false; }
-
-        public void Stop()
-        {
-            isPlaying = false;
-            isPrepared = false;
-            texture = null;
-        }
+        public void Pause() { }
     }
 }

@@ -11,13 +11,11 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal bool m_Done;
 
         public bool isDone { get { return m_Done; } }
-        public float progress { get { return m_Done ? 1f : (allowSceneActivation ? 0f : 0.9f); } }
-        public bool allowSceneActivation { get; set; } = true;
         internal void Complete() { m_Done = true; }
     }
 
@@ -30,12 +28,6 @@ namespace UnityEngine
     {
         private readonly ulong m_Hi;
         private readonly ulong m_Lo;
-
-        public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3)
-        {
-            m_Hi = ((ulong)u32_0 << 32) | u32_1;
-            m_Lo = ((ulong)u32_2 << 32) | u32_3;
-        }
 
         private Hash128(ulong hi, ulong lo)
         {
@@ -71,7 +63,6 @@ namespace UnityEngine
     public class AssetBundleManifest : Object
     {
         private readonly Dictionary<string, Hash128> m_Hashes = new Dictionary<string, Hash128>();
-        private readonly List<string> m_Names = new List<string>();
 
         internal AssetBundleManifest(string text)
         {
@@ -81,7 +72,6 @@ namespace UnityEngine
                 int tab = line.IndexOf('\t');
                 if (tab <= 0) continue;
                 string bundle = line.Substring(0, tab).Trim();
-                if (!m_Hashes.ContainsKey(bundle)) m_Names.Add(bundle);
                 m_Hashes[bundle] = Hash128.Parse(line.Substring(tab + 1));
             }
         }
@@ -90,8 +80,6 @@ namespace UnityEngine
         {
             return assetBundleName != null && m_Hashes.TryGetValue(assetBundleName, out Hash128 h) ? h : default(Hash128);
         }
-
-        public string[] GetAllAssetBundles() { return m_Names.ToArray(); }
     }
 
     public class AssetBundle : Object
@@ -108,8 +96,6 @@ namespace UnityEngine
         public bool isStreamedSceneAssetBundle { get { return m_Scenes.Count > 0; } }
 
         public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() { return s_Loaded.ToArray(); }
-
-        public static AssetBundle LoadFromMemory(byte[] binary) { return Open(binary, ""); }
 
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
         {
@@ -152,15 +138,6 @@ namespace UnityEngine
             return ab;
         }
 
-        public bool Contains(string assetName) { return assetName != null && m_Entries.ContainsKey(Key(assetName)); }
-
-        public string[] GetAllAssetNames()
-        {
-            List<string> names = new List<string>();
-            foreach (var e in m_Entries.Values) names.Add(e.Key.ToLowerInvariant());
-            return names.ToArray();
-        }
-
         private static string Key(string assetName) { return Path.GetFileNameWithoutExtension(assetName); }
 
         public Object LoadAsset(string assetName)
@@ -175,12 +152,6 @@ namespace UnityEngine
         }
 
         public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName) as T; }
-
-        public Object LoadAsset(string assetName, Type type)
-        {
-            Object o = LoadAsset(assetName);
-            return o != null && type.IsInstanceOfType(o) ? o : null;
-        }
 
         private static Object MakeAsset(string key, string fullName, byte[] bytes)
         {
@@ -238,7 +209,6 @@ namespace UnityEngine
         private readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
         public byte[] data
         {
@@ -260,7 +230,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true }) { Timeout = TimeSpan.FromSeconds(30) };
         private byte[] m_Bytes = new byte[0];
@@ -286,12 +256,6 @@ namespace UnityEngine
         {
             this.url = url;
             Perform(HttpMethod.Post, form.data, form.headers);
-        }
-
-        public WWW(string url, byte[] postData)
-        {
-            this.url = url;
-            Perform(postData == null ? HttpMethod.Get : HttpMethod.Post, postData, null);
         }
 
         private WWW()
@@ -325,21 +289,10 @@ namespace UnityEngine
             }
         }
 
-        public void Dispose() { }
-
         public static string EscapeURL(string s)
         {
             return s == null ? null : System.Web.HttpUtility.UrlEncode(s, Encoding.UTF8);
         }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0u); }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-        {
-            return Cached(url, "v" + version, true);
-        }
-
-        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return LoadFromCacheOrDownload(url, hash, 0u); }
 
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc)
         {

@@ -12,7 +12,6 @@ namespace UnityEngine
         private static int s_nextId;
         [NonSerialized] private int m_Id = ++s_nextId;
         [NonSerialized] internal bool m_Destroyed;
-        [NonSerialized] internal bool m_PendingDestroy;
         [NonSerialized] private string m_Name = "";
 
         public virtual string name
@@ -20,8 +19,6 @@ namespace UnityEngine
             get { return m_Name; }
             set { m_Name = value ?? ""; }
         }
-
-        public int GetInstanceID() { return m_Id; }
 
         internal static bool IsAlive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
 
@@ -34,7 +31,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return IsAlive(o); }
 
         public override bool Equals(object other)
         {
@@ -51,50 +47,16 @@ namespace UnityEngine
             Object o = (Object)MemberwiseClone();
             o.m_Id = ++s_nextId;
             o.m_Destroyed = false;
-            o.m_PendingDestroy = false;
             return o;
         }
 
         public static Object Instantiate(Object original) { return Runtime.Instantiate(original, null, false, null, null); }
         public static Object Instantiate(Object original, Transform parent) { return Runtime.Instantiate(original, parent, false, null, null); }
 
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Runtime.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Runtime.Instantiate(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Runtime.Instantiate(original, parent, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
         public static void Destroy(Object obj) { Runtime.Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { Runtime.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Runtime.DestroyNow(obj, true); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Runtime.DestroyNow(obj, true); }
         public static void DontDestroyOnLoad(Object target) { Runtime.DontDestroyOnLoad(target); }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -111,11 +73,6 @@ namespace UnityEngine
             foreach (Object o in Runtime.FindObjects(typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Runtime.FindObjects(type)).ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -127,7 +84,6 @@ namespace UnityEngine
         [NonSerialized] internal SceneData m_Scene;
         [NonSerialized] private string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null) { }
 
         public GameObject(string name, params Type[] components)
@@ -150,11 +106,8 @@ namespace UnityEngine
 
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
-        public int layer { get; set; }
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy { get { return !m_IsAsset && ActiveChain; } }
-        public bool isStatic { get; set; }
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(Runtime.SceneOf(this)); } }
 
         public string tag
         {
@@ -216,21 +169,12 @@ namespace UnityEngine
             return r.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> r = new List<Component>();
-            foreach (Component c in m_Components) if (type.IsInstanceOfType(c)) r.Add(c);
-            return r.ToArray();
-        }
-
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
@@ -245,29 +189,6 @@ namespace UnityEngine
             List<T> r = new List<T>();
             foreach (Component c in Runtime.ComponentsInTree(this, typeof(T), includeInactive)) r.Add((T)(object)c);
             return r.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return new List<Component>(Runtime.ComponentsInTree(this, type, includeInactive)).ToArray();
-        }
-
-        public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type, bool includeInactive = false)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.m_GameObject.ActiveChain) continue;
-                Component c = t.m_GameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
         }
 
         public static GameObject Find(string name) { return Runtime.FindGameObject(name); }
@@ -289,29 +210,15 @@ namespace UnityEngine
             set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
 
         // Whether the component counts as switched on (Behaviours and Renderers can be switched off).
         internal virtual bool SelfEnabled { get { return true; } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(false); }
-        public T GetComponentInParent<T>(bool includeInactive) { return m_GameObject.GetComponentInParent<T>(includeInactive); }
     }
 
     public class Behaviour : Component
@@ -355,24 +262,12 @@ namespace UnityEngine
             return null;
         }
 
-        public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutines(this, c => c.m_Routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, c => c.m_MethodName == methodName); }
-        public void StopAllCoroutines() { Runtime.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Runtime.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
@@ -390,14 +285,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
@@ -422,25 +317,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min;
-        public readonly float max;
-
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public readonly string header;
-
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+        public RangeAttribute(float min, float max) { }
     }
 }

@@ -14,13 +14,8 @@ namespace UnityEngine
         internal static double s_Unscaled;
 
         public static float timeScale = 1f;
-        public static float time { get { return (float)s_Time; } }
-        public static float unscaledTime { get { return (float)s_Unscaled; } }
         public static float deltaTime { get { return Host.FrameStep * timeScale; } }
-        public static float unscaledDeltaTime { get { return Host.FrameStep; } }
         public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)s_Time; } }
-        public static int frameCount { get { return s_FrameCount; } }
 
         internal static void Reset()
         {
@@ -36,34 +31,20 @@ namespace UnityEngine
         Began = 0,
         Moved = 1,
         Stationary = 2,
-        Ended = 3,
-        Canceled = 4
+        Ended = 3
     }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        Menu = 319
+        Escape = 27
     }
 
     public enum LocationServiceStatus
@@ -78,8 +59,6 @@ namespace UnityEngine
     {
         public float latitude { get; internal set; }
         public float longitude { get; internal set; }
-        public float altitude { get; internal set; }
-        public double timestamp { get; internal set; }
     }
 
     public class LocationService
@@ -87,7 +66,6 @@ namespace UnityEngine
         // Host side: what the device reports.
         public bool isEnabledByUser { get; set; } = true;
         public LocationServiceStatus StatusAfterStart { get; set; } = LocationServiceStatus.Running;
-        public float StartSeconds { get; set; } = 1f;
         public float Latitude { get; set; } = 39.9042f;
         public float Longitude { get; set; } = 116.4074f;
 
@@ -100,12 +78,12 @@ namespace UnityEngine
             get
             {
                 if (m_Status == LocationServiceStatus.Initializing && StatusAfterStart != LocationServiceStatus.Initializing
-                    && Time.s_Time - m_StartedAt >= StartSeconds - 1e-5)
+                    && Time.s_Time - m_StartedAt >= 1f - 1e-5)
                 {
                     m_Status = StatusAfterStart;
                     if (m_Status == LocationServiceStatus.Running)
                     {
-                        m_Last = new LocationInfo { latitude = Latitude, longitude = Longitude, timestamp = Time.s_Time };
+                        m_Last = new LocationInfo { latitude = Latitude, longitude = Longitude };
                     }
                 }
                 return m_Status;
@@ -131,8 +109,6 @@ namespace UnityEngine
             m_Status = LocationServiceStatus.Initializing;
             m_StartedAt = Time.s_Time;
         }
-
-        public void Stop() { m_Status = LocationServiceStatus.Stopped; }
     }
 
     public static class Input
@@ -140,11 +116,9 @@ namespace UnityEngine
         private static Touch[] s_Touches = new Touch[0];
         private static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
         private static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        private static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 
         public static LocationService location { get; private set; } = new LocationService();
         public static int touchCount { get { return s_Touches.Length; } }
-        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 
         public static Touch GetTouch(int index)
         {
@@ -156,12 +130,9 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { s_Pending.Add(key); }
 
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
         internal static void BeginFrame()
         {
-            s_Up = s_Down;
             s_Down = new HashSet<KeyCode>(s_Pending);
             s_Pending.Clear();
         }
@@ -171,7 +142,6 @@ namespace UnityEngine
             s_Touches = new Touch[0];
             s_Pending.Clear();
             s_Down = new HashSet<KeyCode>();
-            s_Up = new HashSet<KeyCode>();
             location = new LocationService();
         }
     }
@@ -184,22 +154,18 @@ namespace UnityEngine
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
         WebGLPlayer = 17
     }
 
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
     public enum UserAuthorization
     {
-        WebCam = 1,
-        Microphone = 2
+        WebCam = 1
     }
 
     public static class Application
@@ -211,7 +177,6 @@ namespace UnityEngine
         public static string dataPath { get; set; }
         public static string streamingAssetsPath { get; set; }
         public static bool userAuthorizationGranted { get; set; }
-        public static int targetFrameRate { get; set; }
 
         static Application() { Reset(); }
 
@@ -223,14 +188,6 @@ namespace UnityEngine
                 return s_Persistent;
             }
             set { s_Persistent = value; }
-        }
-
-        public static bool isEditor
-        {
-            get
-            {
-                return platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.LinuxEditor;
-            }
         }
 
         public static void OpenURL(string url) { Host.Output("OpenURL: " + url); }
@@ -259,26 +216,21 @@ namespace UnityEngine
             dataPath = Path.Combine(baseDir, "Data");
             streamingAssetsPath = Path.Combine(dataPath, "StreamingAssets");
             userAuthorizationGranted = true;
-            targetFrameRate = -1;
         }
     }
 
     public enum ScreenOrientation
     {
-        Unknown = 0,
         Portrait = 1,
         PortraitUpsideDown = 2,
         LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5,
-        Landscape = 3
+        AutoRotation = 5
     }
 
     public static class Screen
     {
         public static int width { get; set; }
         public static int height { get; set; }
-        public static float dpi { get; set; }
         public static ScreenOrientation orientation { get; set; }
         public static bool autorotateToLandscapeLeft { get; set; }
         public static bool autorotateToLandscapeRight { get; set; }
@@ -291,7 +243,6 @@ namespace UnityEngine
         {
             width = 1920;
             height = 1080;
-            dpi = 320f;
             orientation = ScreenOrientation.LandscapeLeft;
             autorotateToLandscapeLeft = true;
             autorotateToLandscapeRight = true;
@@ -303,32 +254,20 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string operatingSystem { get; set; }
-        public static string deviceUniqueIdentifier { get; set; }
-        public static string deviceModel { get; set; }
 
         static SystemInfo() { Reset(); }
 
         internal static void Reset()
         {
             operatingSystem = "Android OS 10 / API-29 (QKQ1.190910.002)";
-            deviceUniqueIdentifier = "0123456789abcdef0123456789abcdef";
-            deviceModel = "Xiaomi MI 9";
         }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Host.Output(Text(message)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Host.Output("Warning: " + Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Host.Output("Error: " + Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception e) { Host.Output("Exception: " + e); }
-        public static void LogException(Exception e, Object context) { LogException(e); }
 
         private static string Text(object message)
         {
@@ -340,17 +279,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // The only resources are the prefabs the host registered (by path or last path segment).
-        public static Object Load(string path)
-        {
-            if (string.IsNullOrEmpty(path)) return null;
-            GameObject p = Host.Prefab(path) ?? Host.Prefab(Path.GetFileName(path));
-            return p;
-        }
-
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+        // No resources are bundled: LoadAll finds none.
         public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
 
         public static AsyncOperation UnloadUnusedAssets()
         {
@@ -360,7 +290,7 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly string m_ClassName;
 
@@ -376,9 +306,7 @@ namespace UnityEngine
         }
 
         public T Call<T>(string methodName, params object[] args) { return Default<T>(methodName); }
-        public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return Default<T>(methodName); }
-        public T Get<T>(string fieldName) { return Default<T>(fieldName); }
 
         public T GetStatic<T>(string fieldName)
         {
@@ -396,8 +324,6 @@ namespace UnityEngine
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject("java.lang.Object");
             return default(T);
         }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -356,7 +356,6 @@ namespace UnityEngine
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
                 return;
             }
-            if (t <= 0f) obj.m_PendingDestroy = true;
             s_PendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.s_Time + t));
         }
 
@@ -616,15 +615,6 @@ namespace UnityEngine
             }
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-            {
-                if (!e.Cancelled && e.Owner == (object)owner && (method == null || e.Method == method)) return true;
-            }
-            return false;
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry e in s_Invokes.ToArray())
@@ -670,7 +660,7 @@ namespace UnityEngine
 
         private static void ProcessLoads()
         {
-            while (s_PendingLoads.Count > 0 && s_PendingLoads[0].Op.allowSceneActivation)
+            while (s_PendingLoads.Count > 0)
             {
                 PendingLoad pl = s_PendingLoads[0];
                 s_PendingLoads.RemoveAt(0);
@@ -699,7 +689,6 @@ namespace UnityEngine
                     EndDefer();
                 }
                 pl.Op.Complete();
-                SceneManagement.SceneManager.RaiseLoaded(sd, pl.Mode);
             }
         }
 
@@ -726,7 +715,6 @@ namespace UnityEngine
             if (s_Active == s) s_Active = s_Scenes.Count > 0 ? s_Scenes[0] : null;
             AsyncOperation op = new AsyncOperation();
             s_EndOfFrameOps.Add(op);
-            SceneManagement.SceneManager.RaiseUnloaded(s);
             return op;
         }
 
@@ -788,7 +776,7 @@ namespace UnityEngine
             foreach (Renderer r in s_Renderers.ToArray())
             {
                 if (r.m_Destroyed) continue;
-                if (!IsLive(r.m_GameObject) || !r.enabled)
+                if (!IsLive(r.m_GameObject))
                 {
                     r.m_Visible = false;
                     continue;
@@ -889,7 +877,6 @@ namespace UnityEngine
             GameObject g = st is RectTransform ? new GameObject(src.name, typeof(RectTransform)) : new GameObject(src.name);
             g.m_ActiveSelf = src.m_ActiveSelf;
             g.tag = src.tag;
-            g.layer = src.layer;
             Transform gt = g.m_Transform;
             gt.m_LocalPosition = st.m_LocalPosition;
             gt.m_LocalRotation = st.m_LocalRotation;

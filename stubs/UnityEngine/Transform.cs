@@ -43,7 +43,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return m_Children.Count; } }
-        public bool hasChanged { get; set; }
 
         public Transform GetChild(int index)
         {
@@ -81,32 +80,15 @@ namespace UnityEngine
                 Vector3 ps = p != null ? p.lossyScale : Vector3.one;
                 m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            hasChanged = true;
             Runtime.RefreshTree(m_GameObject);
         }
 
         private static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true);
-        }
-
         public int GetSiblingIndex()
         {
             return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : Runtime.RootIndex(this);
         }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null) return;
-            List<Transform> list = m_Parent.m_Children;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public Transform Find(string n)
         {
@@ -141,19 +123,19 @@ namespace UnityEngine
         public Vector3 localPosition
         {
             get { return m_LocalPosition; }
-            set { m_LocalPosition = value; hasChanged = true; }
+            set { m_LocalPosition = value; }
         }
 
         public Quaternion localRotation
         {
             get { return m_LocalRotation; }
-            set { m_LocalRotation = value.normalized; m_EulerHint = null; hasChanged = true; }
+            set { m_LocalRotation = value.normalized; m_EulerHint = null; }
         }
 
         public Vector3 localScale
         {
             get { return m_LocalScale; }
-            set { m_LocalScale = value; hasChanged = true; }
+            set { m_LocalScale = value; }
         }
 
         public Vector3 localEulerAngles
@@ -163,7 +145,6 @@ namespace UnityEngine
             {
                 m_LocalRotation = Quaternion.Euler(value);
                 m_EulerHint = new Vector3(Quaternion.Norm360(value.x), Quaternion.Norm360(value.y), Quaternion.Norm360(value.z));
-                hasChanged = true;
             }
         }
 
@@ -207,20 +188,8 @@ namespace UnityEngine
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
-        }
-
         public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-        public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
@@ -228,9 +197,6 @@ namespace UnityEngine
         }
 
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
@@ -240,15 +206,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -258,8 +215,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
@@ -273,19 +228,13 @@ namespace UnityEngine
     {
         public enum Axis
         {
-            Horizontal = 0,
-            Vertical = 1
+            Horizontal = 0
         }
 
-        [NonSerialized] internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        [NonSerialized] internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         [NonSerialized] internal Vector2 m_SizeDelta = new Vector2(100f, 100f);
         [NonSerialized] internal Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 
         // The anchored position is the local position in the parent's plane (anchors at the pivot).
         public Vector2 anchoredPosition
@@ -307,8 +256,6 @@ namespace UnityEngine
 
         internal void CopyRectFrom(RectTransform o)
         {
-            m_AnchorMin = o.m_AnchorMin;
-            m_AnchorMax = o.m_AnchorMax;
             m_SizeDelta = o.m_SizeDelta;
             m_Pivot = o.m_Pivot;
         }

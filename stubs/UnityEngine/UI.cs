@@ -1,7 +1,7 @@
-// Stand-in for Unity's UnityEngine.UI: Graphic/Text/Image/RawImage, Selectable/Button/Toggle/
-// ToggleGroup/InputField/Dropdown/ScrollRect, Canvas, CanvasScaler, layout groups and Mask. State and
-// events are real (clicks arrive through Host.Click, drags through Host.Drag); nothing is drawn and
-// no layout is computed.
+// Stand-in for Unity's UnityEngine.UI: Graphic/Text/Image/RawImage, Button/Toggle/ToggleGroup/
+// InputField/Dropdown/ScrollRect, Canvas, CanvasScaler and GridLayoutGroup. State and events are
+// real (clicks arrive through Host.Click, drags through Host.Drag); nothing is drawn and no layout
+// is computed.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -9,26 +9,8 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft = 0, UpperCenter = 1, UpperRight = 2,
-        MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5,
-        LowerLeft = 6, LowerCenter = 7, LowerRight = 8
-    }
-
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
-        public int sortingOrder;
-        public Camera worldCamera;
-        public float scaleFactor = 1f;
     }
 }
 
@@ -36,52 +18,19 @@ namespace UnityEngine.UI
 {
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode
-        {
-            ConstantPixelSize = 0,
-            ScaleWithScreenSize = 1,
-            ConstantPhysicalSize = 2
-        }
-
-        public enum ScreenMatchMode
-        {
-            MatchWidthOrHeight = 0,
-            Expand = 1,
-            Shrink = 2
-        }
-
-        public ScaleMode uiScaleMode = ScaleMode.ConstantPixelSize;
         public Vector2 referenceResolution = new Vector2(800f, 600f);
-        public ScreenMatchMode screenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
-        public float matchWidthOrHeight;
-        public float scaleFactor = 1f;
-        public float referencePixelsPerUnit = 100f;
     }
 
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
-        [SerializeField] private Material m_Material;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = "";
-
-        public int fontSize = 14;
-        public TextAnchor alignment = TextAnchor.UpperLeft;
 
         public virtual string text
         {
@@ -90,66 +39,23 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        public enum Type
-        {
-            Simple = 0,
-            Sliced = 1,
-            Tiled = 2,
-            Filled = 3
-        }
-
-        public enum FillMethod
-        {
-            Horizontal = 0,
-            Vertical = 1,
-            Radial90 = 2,
-            Radial180 = 3,
-            Radial360 = 4
-        }
-
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private float m_FillAmount = 1f;
-
-        public Type type = Type.Simple;
-        public FillMethod fillMethod = FillMethod.Radial360;
-        public bool preserveAspect;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         [SerializeField] private Texture m_Texture;
 
         public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
     }
 
-    public class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic = true;
-    }
-
-    public class Selectable : UIBehaviour
-    {
-        [SerializeField] private bool m_Interactable = true;
-
-        public Graphic targetGraphic;
-
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-
-        public virtual bool IsInteractable() { return m_Interactable; }
-
-        public virtual void Select()
-        {
-            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
-        }
-    }
-
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : UIBehaviour, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
@@ -162,22 +68,14 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) m_OnClick.Invoke();
+            if (IsActive()) m_OnClick.Invoke();
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : UIBehaviour, IPointerClickHandler
     {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
         [SerializeField] private ToggleGroup m_Group;
         [SerializeField] private bool m_IsOn;
-
-        public Graphic graphic;
-        public ToggleEvent onValueChanged = new ToggleEvent();
 
         public ToggleGroup group
         {
@@ -205,26 +103,19 @@ namespace UnityEngine.UI
         private void Set(bool value, bool notify)
         {
             if (m_IsOn == value) return;
-            if (!value && m_Group != null && IsActive() && !m_Group.allowSwitchOff && !m_Group.m_SwitchingOff)
+            if (!value && m_Group != null && IsActive() && !m_Group.m_SwitchingOff)
             {
                 bool other = false;
                 foreach (Toggle t in m_Group.m_Toggles) if (t != this && t.m_IsOn) other = true;
                 if (!other) return;
             }
             m_IsOn = value;
-            if (graphic != null)
-            {
-                Color c = graphic.color;
-                c.a = value ? 1f : 0f;
-                graphic.color = c;
-            }
             if (value && m_Group != null && IsActive()) m_Group.NotifyToggleOn(this, notify);
-            if (notify) onValueChanged.Invoke(m_IsOn);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
+            if (IsActive()) isOn = !isOn;
         }
 
         protected virtual void OnEnable()
@@ -244,11 +135,8 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
         [NonSerialized] internal List<Toggle> m_Toggles = new List<Toggle>();
         [NonSerialized] internal bool m_SwitchingOff;
-
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
 
         public void RegisterToggle(Toggle toggle)
         {
@@ -278,8 +166,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool AnyTogglesOn() { return m_Toggles.Exists(t => t.isOn); }
-
         public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.FindAll(t => t.isOn); }
 
         public void SetAllTogglesOff() { SetAllTogglesOff(true); }
@@ -302,25 +188,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable, IPointerClickHandler
+    public class InputField : UIBehaviour, IPointerClickHandler
     {
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
         [SerializeField] private string m_Text = "";
-
-        public Text textComponent;
-        public Graphic placeholder;
-        public int characterLimit;
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
 
         // Focus is what the host's keyboard would give: set by ActivateInputField or by the host.
         public bool isFocused { get; set; }
@@ -331,25 +201,20 @@ namespace UnityEngine.UI
             set
             {
                 value = value ?? "";
-                if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
                 if (m_Text == value) return;
                 m_Text = value;
-                if (textComponent != null) textComponent.text = value;
-                if (placeholder != null) placeholder.enabled = value.Length == 0;
-                onValueChanged.Invoke(m_Text);
             }
         }
 
         public void ActivateInputField()
         {
-            if (IsActive() && IsInteractable()) isFocused = true;
+            if (IsActive()) isFocused = true;
         }
 
         public void DeactivateInputField()
         {
             if (!isFocused) return;
             isFocused = false;
-            onEndEdit.Invoke(m_Text);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData) { ActivateInputField(); }
@@ -357,26 +222,17 @@ namespace UnityEngine.UI
         protected virtual void OnDisable() { DeactivateInputField(); }
     }
 
-    public class Dropdown : Selectable, IPointerClickHandler
+    public class Dropdown : UIBehaviour, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
         {
             [SerializeField] private string m_Text;
-            [SerializeField] private Sprite m_Image;
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-
-            public OptionData(string text, Sprite image)
-            {
-                m_Text = text;
-                m_Image = image;
-            }
 
             public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
         }
 
         [Serializable]
@@ -387,16 +243,10 @@ namespace UnityEngine.UI
         public class DropdownItem : MonoBehaviour, IPointerClickHandler
         {
             [SerializeField] private Text m_Text;
-            [SerializeField] private Image m_Image;
-            [SerializeField] private RectTransform m_RectTransform;
-            [SerializeField] private Toggle m_Toggle;
             [NonSerialized] internal Dropdown m_Owner;
             [NonSerialized] internal int m_Index = -1;
 
             public Text text { get { return m_Text; } set { m_Text = value; } }
-            public Image image { get { return m_Image; } set { m_Image = value; } }
-            public RectTransform rectTransform { get { return m_RectTransform != null ? m_RectTransform : transform as RectTransform; } set { m_RectTransform = value; } }
-            public Toggle toggle { get { return m_Toggle; } set { m_Toggle = value; } }
 
             public virtual void OnPointerClick(PointerEventData eventData)
             {
@@ -406,9 +256,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private RectTransform m_Template;
         [SerializeField] private Text m_CaptionText;
-        [SerializeField] private Image m_CaptionImage;
         [SerializeField] private Text m_ItemText;
-        [SerializeField] private Image m_ItemImage;
         [SerializeField] private int m_Value;
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
@@ -417,9 +265,7 @@ namespace UnityEngine.UI
 
         public RectTransform template { get { return m_Template; } set { m_Template = value; } }
         public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
         public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
-        public Image itemImage { get { return m_ItemImage; } set { m_ItemImage = value; } }
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         public List<OptionData> options
@@ -445,17 +291,6 @@ namespace UnityEngine.UI
         {
             OptionData data = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
             if (m_CaptionText != null) m_CaptionText.text = data != null ? data.text ?? "" : "";
-            if (m_CaptionImage != null)
-            {
-                m_CaptionImage.sprite = data != null ? data.image : null;
-                m_CaptionImage.enabled = m_CaptionImage.sprite != null;
-            }
-        }
-
-        public void AddOptions(List<OptionData> list)
-        {
-            m_Options.AddRange(list);
-            RefreshShownValue();
         }
 
         public void AddOptions(List<string> list)
@@ -476,7 +311,7 @@ namespace UnityEngine.UI
         // Shows the list: a child "Dropdown List" holding one clone of the template's item per option.
         public void Show()
         {
-            if (!IsActive() || !IsInteractable() || (m_List != null && IsAlive(m_List))) return;
+            if (!IsActive() || (m_List != null && IsAlive(m_List))) return;
             DropdownItem proto = m_Template != null ? m_Template.GetComponentInChildren<DropdownItem>(true) : null;
             if (proto == null)
             {
@@ -496,13 +331,6 @@ namespace UnityEngine.UI
                 item.m_Index = i;
                 Text label = item.text != null ? item.text : FindMatching(proto, item, m_ItemText);
                 if (label != null) label.text = m_Options[i].text ?? "";
-                Image img = item.image != null ? item.image : FindMatching(proto, item, m_ItemImage);
-                if (img != null)
-                {
-                    img.sprite = m_Options[i].image;
-                    img.enabled = img.sprite != null;
-                }
-                if (item.toggle != null) item.toggle.SetIsOnWithoutNotify(i == m_Value);
                 m_Items.Add(item);
             }
         }
@@ -555,19 +383,7 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        public enum MovementType
-        {
-            Unrestricted = 0,
-            Elastic = 1,
-            Clamped = 2
-        }
-
         public RectTransform content;
-        public RectTransform viewport;
-        public bool horizontal = true;
-        public bool vertical = true;
-        public MovementType movementType = MovementType.Elastic;
-        public bool inertia = true;
         [NonSerialized] private bool m_Dragging;
 
         public virtual void OnBeginDrag(PointerEventData eventData) { m_Dragging = IsActive(); }
@@ -576,9 +392,9 @@ namespace UnityEngine.UI
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!m_Dragging || !IsActive() || content == null) return;
-            RectTransform view = viewport != null ? viewport : transform as RectTransform;
-            Vector2 p = content.anchoredPosition + new Vector2(horizontal ? eventData.delta.x : 0f, vertical ? eventData.delta.y : 0f);
-            if (movementType != MovementType.Unrestricted && view != null)
+            RectTransform view = transform as RectTransform;
+            Vector2 p = content.anchoredPosition + eventData.delta;
+            if (view != null)
             {
                 for (int axis = 0; axis < 2; axis++)
                 {
@@ -594,22 +410,9 @@ namespace UnityEngine.UI
         protected virtual void OnDisable() { m_Dragging = false; }
     }
 
-    public abstract class LayoutGroup : UIBehaviour
+    public class GridLayoutGroup : UIBehaviour
     {
-        public TextAnchor childAlignment = TextAnchor.UpperLeft;
-    }
-
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public enum Corner { UpperLeft = 0, UpperRight = 1, LowerLeft = 2, LowerRight = 3 }
-        public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
-
         public Vector2 cellSize = new Vector2(100f, 100f);
         public Vector2 spacing = Vector2.zero;
-        public Corner startCorner = Corner.UpperLeft;
-        public Axis startAxis = Axis.Horizontal;
-        public Constraint constraint = Constraint.Flexible;
-        public int constraintCount = 2;
     }
 }
