@@ -34,7 +34,7 @@ public class ModifyDataComponent : BaseComponent
         {
             names.Add(material.name);
         }
-        FillGrid(dataDic[0].window, names);
+        FillGrid(dataDic[0], names);
         for (int i = 0; i < materials.Length; i++)
         {
             dataDic[0].window.GetChild(0).GetChild(0).GetChild(0).GetChild(i).Find("Icon").GetComponent<Image>().color = materials[i].color;
@@ -46,7 +46,7 @@ public class ModifyDataComponent : BaseComponent
         {
             names.Add("Wheels_" + i);
         }
-        FillGrid(dataDic[1].window, names);
+        FillGrid(dataDic[1], names);
 
         Transform template = uiManager.modifyMenu.transform.GetChild(0);
         foreach (ModifyData data in dataDic)
@@ -71,9 +71,9 @@ public class ModifyDataComponent : BaseComponent
     /// One entry per name in the window's grid, each named and labelled after it; the grid starts
     /// at its first entry, and BtnModifyBase.IsCovered scrolls it within the viewport.
     /// </summary>
-    private void FillGrid(Transform window, List<string> names)
+    private void FillGrid(ModifyData data, List<string> names)
     {
-        Transform grid = window.GetChild(0).GetChild(0).GetChild(0);
+        Transform grid = data.window.GetChild(0).GetChild(0).GetChild(0);
         for (int i = 0; i < names.Count; i++)
         {
             Transform item = i == 0 ? grid.GetChild(0) : GameObject.Instantiate(grid.GetChild(0).gameObject, grid).transform;
@@ -88,8 +88,7 @@ public class ModifyDataComponent : BaseComponent
         float viewWidth = grid.parent.GetComponent<RectTransform>().rect.width;
         float headValue = Mathf.Max(0, (contentWidth - viewWidth) / 2f);
         grid.localPosition = new Vector3(headValue, grid.localPosition.y, grid.localPosition.z);
-        string btnName = window == owner.uiManager.windowColor.transform ? ButtonName.BtnColor : ButtonName.BtnHub;
-        ((BtnModifyBase)owner.uiManager.BtnsDic[btnName]).SetData(headValue, names.Count);
+        ((BtnModifyBase)owner.uiManager.BtnsDic[data.name]).SetData(headValue, names.Count);
     }
 
     /// <summary>
