@@ -23,6 +23,22 @@ public class AlertTests
     }
 
     [Fact]
+    public void TheNetworkRetryRepeatsTheCheckOfTheSceneStage()
+    {
+        Run.Launch(Run.Car1);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Run.Do("wait 1", "click " + Alert + "BtnRetry", "wait 2");
+        Assert.Equal("car", LoadState.gameState);
+        Assert.Equal("网络找不到了？", Run.Text(Alert + "Head"));
+        Assert.Null(Run.Find("MainCanvas"));
+
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Run.Do("click " + Alert + "BtnRetry", "wait 4");
+        Assert.True(Run.Shown("1001Prefab"));
+        Assert.Equal("ingame", LoadState.gameState);
+    }
+
+    [Fact]
     public void QuitOnTheNetworkAlertGoesBack()
     {
         Run.Launch(Run.Car1, network: NetworkReachability.NotReachable);
