@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// The speed, endurance and braking tests. IsRunning is 0 when stopped, 1 while braking and 2
 /// while driving forward. Update drives DriveCar's read-outs from DriveCar's curves: the car speeds
-/// up along the speed curve to top speed, then runs on evenly; braking slows it down to a stop
-/// over the brake-distance curve's length.
+/// up along the speed curve to top speed, then runs on evenly with the time held at maxSpeedTime;
+/// braking slows it down to a stop over the brake-distance curve's length, the time going on past
+/// maxSpeedTime, where the speed curve falls.
 /// </summary>
 public class DriveComponent : BaseComponent
 {
@@ -67,7 +68,7 @@ public class DriveComponent : BaseComponent
         base.Update();
         if (IsRunning == 2)
         {
-            currentTime += Time.deltaTime;
+            currentTime = Mathf.Min(currentTime + Time.deltaTime, driveCar.maxSpeedTime);
             driveCar.RefreshData(currentTime < driveCar.maxSpeedTime ? 1 : 0, currentTime, Velocity());
         }
         else if (IsRunning == 1)
@@ -89,11 +90,8 @@ public class DriveComponent : BaseComponent
         }
     }
 
-    /// <summary>
-    /// The speed curve's value now, held at top speed once maxSpeedTime has passed.
-    /// </summary>
     private float Velocity()
     {
-        return driveCar.speed.Evaluate(Mathf.Min(currentTime, driveCar.maxSpeedTime));
+        return driveCar.speed.Evaluate(currentTime);
     }
 }

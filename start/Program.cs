@@ -38,7 +38,15 @@ namespace Start
                 server = StandInServer.Start(0);
                 Environment.SetEnvironmentVariable("WWW_SERVER", server.Url);
             }
-            Showroom.Launch(json, platform, Path.GetFullPath(data), network);
+            try
+            {
+                Showroom.Launch(json, platform, Path.GetFullPath(data), network);
+            }
+            catch (Exception e)
+            {
+                // As in the player, a script's exception is logged and the frames go on.
+                Console.WriteLine("error: " + e.Message);
+            }
             string line;
             while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
             {

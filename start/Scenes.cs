@@ -328,7 +328,9 @@ namespace Start
             drive.maxSpeedTime = 8;
             drive.breakPointMoveRatio = 50;
             drive.roadMoveRatio = 1;
-            drive.speed = new AnimationCurve(new Keyframe(0, 0, 5, 5), new Keyframe(8, 27.8f, 0, 0));
+            // After top speed, the speed curve falls to a stop over the brake curve's length: the
+            // pointer reads it at maxSpeedTime + brake time.
+            drive.speed = new AnimationCurve(new Keyframe(0, 0, 5, 5), new Keyframe(8, 27.8f, 0, -27.8f / 3), new Keyframe(11, 0, -27.8f / 3, 0));
             drive.tachometer = new AnimationCurve(new Keyframe(0, 800), new Keyframe(8, 6000));
             drive.brakeDis = new AnimationCurve(new Keyframe(0, 0, 20, 20), new Keyframe(3, 38.5f, 0, 0));
 

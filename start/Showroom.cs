@@ -51,7 +51,8 @@ namespace Start
 
         /// <summary>
         /// Runs one input line: click PATH, type PATH TEXT, pick PATH N, touch [X,Y:DX,DY ...],
-        /// key NAME, wait SECONDS, show PATH, quit. Returns false on quit.
+        /// key NAME, wait SECONDS, show PATH, network on|off, location on [LON,LAT]|off|fail|timeout,
+        /// quit. Returns false on quit.
         /// </summary>
         public static bool Do(string line)
         {
@@ -61,10 +62,12 @@ namespace Start
                 return true;
             }
             string path = words.Length > 1 ? words[1] : string.Empty;
+            // click and show take the rest of the line, as a path may hold a space.
+            string rest = line.Trim().Substring(words[0].Length).Trim();
             switch (words[0])
             {
                 case "click":
-                    Click(path);
+                    Click(rest);
                     break;
                 case "type":
                     Find(path).GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty;
@@ -85,7 +88,13 @@ namespace Start
                     Host.Run(float.Parse(path, CultureInfo.InvariantCulture));
                     break;
                 case "show":
-                    Host.Output(Show(path));
+                    Host.Output(Show(rest));
+                    break;
+                case "network":
+                    Application.internetReachability = path == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                    break;
+                case "location":
+                    Location(path, words.Length > 2 ? words[2] : null);
                     break;
                 case "quit":
                     return false;
@@ -94,6 +103,24 @@ namespace Start
                     break;
             }
             return !Host.QuitRequested;
+        }
+
+        /// <summary>
+        /// What the device's location service reports from now on: running at LON,LAT, not enabled
+        /// by the user, failed, or still initializing.
+        /// </summary>
+        static void Location(string state, string position)
+        {
+            LocationService location = new LocationService();
+            location.isEnabledByUser = state != "off";
+            location.StatusAfterStart = state == "fail" ? LocationServiceStatus.Failed
+                : state == "timeout" ? LocationServiceStatus.Initializing : LocationServiceStatus.Running;
+            if (position != null)
+            {
+                location.Longitude = Point(position).x;
+                location.Latitude = Point(position).y;
+            }
+            Input.location = location;
         }
 
         static GameObject Find(string path)

@@ -37,6 +37,8 @@ public class DriveTests
         Run.Do("wait 8");
         Assert.Equal("100", Run.Text("MainCanvas/TestPanel/MessagePanel/Speed"));
         Assert.Equal(2, Drive().IsRunning);
+        Transform pointer = Run.Find("MainCanvas/TestPanel/InstrumentPanel/Pointer").transform;
+        Assert.Equal(240f, pointer.localEulerAngles.z, 1);
 
         Run.Do("click " + Test + "btnSecondDecelerateSpeedTest", "wait 1");
         Assert.Equal(1, Drive().IsRunning);
@@ -47,6 +49,8 @@ public class DriveTests
         Assert.Equal(0, Drive().IsRunning);
         Assert.Equal("0", Run.Text("MainCanvas/TestPanel/MessagePanel/Speed"));
         Assert.Equal("38.5m", Run.Text("MainCanvas/TestPanel/MessagePanel/Dis"));
+        // The tachometer pointer falls back with the speed.
+        Assert.Equal(120f, pointer.localEulerAngles.z, 1);
 
         // Another first-level button stops the test and puts the car back.
         Run.Do("click " + Ui.Menu + "btnPrice", "wait 3");

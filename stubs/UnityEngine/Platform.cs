@@ -117,7 +117,7 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_Pending = new HashSet<KeyCode>();
         private static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
 
-        public static LocationService location { get; private set; } = new LocationService();
+        public static LocationService location { get; set; } = new LocationService();
         public static int touchCount { get { return s_Touches.Length; } }
 
         public static Touch GetTouch(int index)
