@@ -15,6 +15,10 @@ public class DriveComponent : BaseComponent
     private float currentTime;
     private float brakeTime;
     private float brakeVelocity;
+    // A stop sends the car home once the menu has done with the click (MainMenu.canClick), so a
+    // drive that the click starts keeps the car out rather than record the drive position as the
+    // pose to come back to.
+    private bool homePending;
 
     public DriveComponent()
     {
@@ -41,7 +45,11 @@ public class DriveComponent : BaseComponent
             model.Road.gameObject.SetActive(true);
             driveCar.transform.localScale = Vector3.one;
             driveCar.SetBreakUIActive(false);
-            calibrationCar.MoveCar(true);
+            if (!homePending)
+            {
+                calibrationCar.MoveCar(true);
+            }
+            homePending = false;
         }
         else if (accelerateOrDecelerate == -1)
         {
@@ -60,12 +68,17 @@ public class DriveComponent : BaseComponent
         driveCar.SetBreakUIActive(false);
         driveCar.transform.localScale = Vector3.zero;
         AudioManager.Instance().StopSingleAudio();
-        calibrationCar.MoveCar(false);
+        homePending = true;
     }
 
     public override void Update()
     {
         base.Update();
+        if (homePending && MainMenu.canClick)
+        {
+            homePending = false;
+            calibrationCar.MoveCar(false);
+        }
         if (IsRunning == 2)
         {
             currentTime = Mathf.Min(currentTime + Time.deltaTime, driveCar.maxSpeedTime);

@@ -77,6 +77,16 @@ public class DriveTests
     }
 
     [Fact]
+    public void SwitchingFromOneDriveToAnotherStillBringsTheCarBack()
+    {
+        OpenTestMenu();
+        Run.Do("click " + Test + "btnSecondEnduranceMileage", "wait 1", "click " + Test + "btnSecondAccelerateSpeedTest", "wait 1");
+        Assert.Equal(2, Drive().IsRunning);
+        Run.Do("click " + Ui.Menu + "btnTest", "wait 3");
+        Assert.Equal(Vector3.zero, Run.Find("1001Prefab/base").transform.localPosition);
+    }
+
+    [Fact]
     public void WindTunnelShowsAndHidesAroundTheCar()
     {
         OpenTestMenu();
