@@ -25,6 +25,8 @@ public class BtnSelectCar : BtnBase
         {
             go.GetComponent<UIElasticityEffet>().Open();
             uiManager.CurrentFirstButton = go;
+            // Slides up the current car's name label.
+            uiManager.windowAddCar.GetComponent<ChangeCar>().ShowDefaultItemName();
         }
     }
 }

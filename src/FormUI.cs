@@ -42,14 +42,17 @@ public class FormUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Init registers listeners with AddListener, so calling it twice makes every callback fire
-    /// twice.
+    /// Runs for every car: the provinces and listeners of the car before are dropped first, so
+    /// each list holds them once and each callback fires once.
     /// </summary>
     public virtual void Init()
     {
+        provinceDropdown.options.RemoveRange(1, provinceDropdown.options.Count - 1);
         FillProvinceWithTxt(LoadSource.Instance.DicTxt["province"]);
 
+        provinceDropdown.onValueChanged.RemoveListener(ProvinceCallBack);
         provinceDropdown.onValueChanged.AddListener(ProvinceCallBack);
+        cityDropdown.onValueChanged.RemoveListener(CityCallBack);
         cityDropdown.onValueChanged.AddListener(CityCallBack);
 
         EventTriggerListener.Get(confirmButton).onClick = ConfirmOnClick;

@@ -22,8 +22,10 @@ public class TryDriveUI : FormUI
     {
         base.Init();
 
+        dealerDropdown.onValueChanged.RemoveListener(AgencyCallBack);
         dealerDropdown.onValueChanged.AddListener(AgencyCallBack);
 
+        carTypeDropdown.onValueChanged.RemoveListener(CartypeCallBack);
         carTypeDropdown.onValueChanged.AddListener(CartypeCallBack);
     }
 

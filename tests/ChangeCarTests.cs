@@ -38,4 +38,24 @@ public class ChangeCarTests
         Assert.True(Ui.Selected(Cars + "1002"));
         Assert.False(Ui.Selected(Cars + "1001"));
     }
+
+    [Fact]
+    public void OpeningTheCarListSlidesUpTheCurrentCarsName()
+    {
+        Run.ShowCar();
+        Run.Do("click " + Ui.Menu + "btnSelectCar", "wait 2");
+        Assert.True(Run.Shown(Cars + "1001/Select/Info"));
+        Assert.Equal("Aurora S 1.5T", Run.Text(Cars + "1001/Select/Info/Text"));
+    }
+
+    [Fact]
+    public void AfterAChangeOfCarAFormHoldsTheProvincesOnceAndAsksOnce()
+    {
+        Run.ShowCar();
+        Run.Do("click " + Ui.Menu + "btnSelectCar", "wait 2", "click " + Cars + "1002", "wait 3", "click Canvas_SDK/WindowAlert/BtnRetry", "wait 4");
+        Run.Output.Clear();
+        Run.Do("click " + Ui.Menu + "btnBookDrive", "wait 3");
+        Assert.Equal(6, Run.Find("MainCanvas/windowBookDrive/Province").GetComponent<Dropdown>().options.Count);
+        Assert.Single(Run.Output, line => line.EndsWith("api/cars"));
+    }
 }
