@@ -117,8 +117,9 @@ namespace Start
                 : state == "timeout" ? LocationServiceStatus.Initializing : LocationServiceStatus.Running;
             if (position != null)
             {
-                location.Longitude = Point(position).x;
-                location.Latitude = Point(position).y;
+                Vector2 point = Point(position);
+                location.Longitude = point.x;
+                location.Latitude = point.y;
             }
             Input.location = location;
         }
