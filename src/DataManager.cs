@@ -73,11 +73,11 @@ public class DataManager
             {
                 s.Add(str[i]);
             }
-            // The first three lines are header rows. Reading stops at the first empty line, so
-            // rows after a blank line are ignored.
+            // The first three lines are header rows. Reading stops at the first empty line (a lone
+            // "\r" where lines end in "\r\n"), so rows after a blank line are ignored.
             for (int i = 3; i < s.Count; i++)
             {
-                if(s[i].Equals(string.Empty))
+                if(s[i].TrimEnd('\r').Equals(string.Empty))
                 {
                     break;
                 }

@@ -50,7 +50,7 @@ public class GlobalControl {
     /// </summary>
     public static string ROOTurl = "https://dms.vendor.example/";
     //日志
-    public static string LogURL = "http://l.vendor.example/";
+    public static string LogURL = "https://l.vendor.example/";
     public static bool isOnLine = true;
     /// <summary>
     /// Versions and operation flags are kept as strings, not numbers.

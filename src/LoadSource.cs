@@ -22,7 +22,7 @@ public class LoadSource : DoNetCheck
     [HideInInspector]
     public int IsNeedRefresh = -1;                  //-1 在第一个CheckSource时 但是某些文件无法读取，网络不正常时  -1       1在第一个check source完成一次并且通过了下载         0未通过下载
     private int checkStep;
-    private int checkStepMax = 11;
+    private int checkStepMax = 12;
 
     private Dictionary<string, Texture2D> dicTexture;
     private Dictionary<string, string> dicTxt;
@@ -116,7 +116,7 @@ public class LoadSource : DoNetCheck
             yield return null;
         }
 
-        GlobalControl.UrlAll = "http://" + GlobalControl.appId + ".r.media-assets.example/v" + GlobalControl.sdkVerson + "/";
+        GlobalControl.UrlAll = "https://" + GlobalControl.appId + ".r.media-assets.example/v" + GlobalControl.sdkVerson + "/";
 
         LoadSourceStart();
 

@@ -515,7 +515,7 @@ public class LoadSourceTool_ByAB
         }
 
         byte[] encryptedData = m_Download.bytes;
-        if (loadSource.IsNeedRefresh == 1)
+        if (isCarNeedRefesh)
         {
             File.WriteAllBytes(Application.persistentDataPath + "/" + GlobalControl.CAR_ID + ".bytes", encryptedData);
         }
@@ -527,6 +527,13 @@ public class LoadSourceTool_ByAB
         if (analysedAB == null)
         {
             request = null;
+            // Bytes read back from this device are fetched once more; fresh bytes that fail too
+            // are a missing source.
+            if (isCarNeedRefesh)
+            {
+                AlertUI.Instance.SetAlert(GlobalControl.DocumentDic["NoSource"].Head, GlobalControl.DocumentDic["NoSource"].Content, "GoBack");
+                yield break;
+            }
             isCarNeedRefesh = true;
             CarBundleDownload(GlobalControl.CAR_ID);
         }

@@ -149,7 +149,7 @@ public class LoadSourceTool_ByWWWNormal
 	private void RefreshHotPointSource()
 	{
 		// The no-download path keeps only the names found both locally and on the server, takes
-		// their server metadata, and drops the local-only names.
+		// their server metadata with the local folder, and drops the local-only names.
 		if (loadSource.IsAllowRefresh == 0)//代表 不更新图片
 		{
 			//删掉本地没有的
@@ -164,7 +164,9 @@ public class LoadSourceTool_ByWWWNormal
 			{
 				if (currentPointInfo.ContainsKey(item.name))
 				{
+					string localPath = currentPointInfo[item.name].localPath;
 					currentPointInfo[item.name] = new HotPointInfo(item.name, item.sourceURL, item.carTitle, item.hotPointTitle, item.content, item.sourceType, item.part, item.number, item.version);
+					currentPointInfo[item.name].localPath = localPath;
 					removeList.Remove(item.name);
 				}
 			}
@@ -211,7 +213,7 @@ public class LoadSourceTool_ByWWWNormal
 			{
 				// Entries left in currentPointInfo after this loop are local files that the server
 				// no longer lists; they are deleted below.
-				if (currentPointInfo[item.name].Equals(item.version) && File.Exists(localfilepath))
+				if (currentPointInfo[item.name].version.Equals(item.version) && File.Exists(localfilepath))
 				{
 					currentPointInfo.Remove(item.name);
 					continue;
@@ -253,6 +255,7 @@ public class LoadSourceTool_ByWWWNormal
 		foreach (var item in jsonPointInfo.hotPoint)
 		{
 			currentPointInfo[item.name] = new HotPointInfo(item.name, item.sourceURL, item.carTitle, item.hotPointTitle, item.content, item.sourceType, item.part, item.number, item.version);
+			currentPointInfo[item.name].localPath = item.localPath;
 		}
 
 
@@ -261,7 +264,12 @@ public class LoadSourceTool_ByWWWNormal
 
 		waitCount = waitForDownloadList.Count;
 		// The queue runs from last to first, one at a time, and each finished download starts the
-		// one before it. An empty queue makes index -1 throw here.
+		// one before it. With nothing queued the hotspots are done at once.
+		if (waitCount == 0)
+		{
+			EventManager.Instance().TriggerListener<CheckSourceEvent>("CheckSource", new CheckSourceEvent("HotPoint"));
+			return;
+		}
 		loadSource.StartCustomCoroutine(waitForDownloadList[waitCount - 1]);
 	}
 	//判断路径是否位于 persistentDataPath 之内
@@ -288,16 +296,16 @@ public class LoadSourceTool_ByWWWNormal
 		//首先判断字典个数 是不是0
 		if (currentPointInfo.Count == 0)
 		{
-			// With nothing cached the app goes back, but execution still falls through to the
-			// queue start below.
+			// With nothing cached the app goes back.
 			BackToApp.Instance.BackMethod();
+			return;
 		}
 
 		string url = string.Empty;
 
 		foreach (var item in currentPointInfo)
 		{
-			if (item.Key.Contains("movie"))
+			if (item.Value.sourceType.Contains("movie"))
 			{
 				continue;
 			}
@@ -308,6 +316,11 @@ public class LoadSourceTool_ByWWWNormal
 		}
 
 		waitCount = waitForDownloadList.Count;
+		if (waitCount == 0)
+		{
+			EventManager.Instance().TriggerListener<CheckSourceEvent>("CheckSource", new CheckSourceEvent("HotPoint"));
+			return;
+		}
 		loadSource.StartCustomCoroutine(waitForDownloadList[waitCount - 1]);
 	}
 

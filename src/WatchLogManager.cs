@@ -219,7 +219,7 @@ public class WatchLogManager
 		string macAddress = string.Empty;
 		AndroidJavaClass odClass = new AndroidJavaClass("com.unity3d.GetMac.MainActivity");
 		//静态调用		
-		macAddress = "mac地址为：" + odClass.CallStatic<string>("GetMAC");
+		macAddress = odClass.CallStatic<string>("GetMAC");
 		return macAddress;
 	}
 

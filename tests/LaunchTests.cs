@@ -12,6 +12,7 @@ public class LaunchTests
         Run.Do("wait 1");
         Assert.Equal("1001", GlobalControl.CAR_ID);
         Assert.Equal("demo", GlobalControl.appId);
+        Assert.StartsWith("https://", GlobalControl.UrlAll);
         Assert.True(Run.Shown("Canvas_SDK/WindowAlert"));
         Assert.Equal(GlobalControl.DocumentDic["NeedRefresh"].Head, Run.Text("Canvas_SDK/WindowAlert/Head"));
         Run.Do("click Canvas_SDK/WindowAlert/BtnRetry");
@@ -25,7 +26,7 @@ public class LaunchTests
             }
             UnityEngine.Host.Frame();
         }
-        Assert.Equal("3/11,4/11,5/11,6/11,7/11,8/11,9/11,10/11", string.Join(",", steps));
+        Assert.Equal("3/12,4/12,5/12,6/12,7/12,8/12,9/12,10/12", string.Join(",", steps));
         Run.Do("wait 4");
 
         Assert.True(Run.Shown("1001Prefab"));

@@ -1,4 +1,4 @@
-// Stand-in for the media content server http://<appid>.r.media-assets.example/v0/: plain files from
+// Stand-in for the media content server https://<appid>.r.media-assets.example/v0/: plain files from
 // the content folder, and under /v0/<platform>/ one shared copy of the bundles (content/platform/),
 // each leaf folder zipped on request, the manifest of all of them, and the XOR-ed car bundle.
 using System;
