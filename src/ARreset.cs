@@ -11,7 +11,7 @@ public class ARreset : MonoBehaviour
     {
         if (instance == null)
         {
-            instance = new ARreset();
+            instance = FindObjectOfType<ARreset>();
         }
         return instance;
     }

@@ -81,8 +81,7 @@ public class AnimatorComponent : BaseComponent
     {
         MainMenu.canClick = false;
         int isAllFinish = 0;
-        // Parts whose CanPlayAnimation is false are never counted. So if any listed part cannot
-        // play, the count stays below aniList.Count and the loop never exits.
+        // A part that cannot play counts as finished once it is closed.
         while (isAllFinish < aniList.Count)
         {
             //每次都必须重置标识位，否则会导致意外
@@ -103,6 +102,10 @@ public class AnimatorComponent : BaseComponent
                         // checked again next frame.
                         aniList[i].GetComponent<ModelPoint>().AniMethod();
                     }
+                }
+                else if (aniList[i].GetComponent<ModelPoint>().IsTrigger == false)
+                {
+                    isAllFinish++;
                 }
             }
             // Waits one frame so the triggered animations can advance before the next check.

@@ -24,10 +24,16 @@ public class BillboardEngine : MonoBehaviour
 
             }
         }
-        // UIlist is static, so its entries persist across instances and each Awake adds two more.
+        // UIlist is static: each Awake adds two entries and OnDestroy takes them out again.
         UIlist.Add(Bill);
         UIlist.Add(BillUI);
 
+    }
+
+    void OnDestroy()
+    {
+        UIlist.Remove(Bill);
+        UIlist.Remove(BillUI);
     }
 
     /// <summary>

@@ -58,9 +58,8 @@ public class CalibrationCar : MonoBehaviour {
 		yield return 0;
 		while(true){	
 			yield return 0;
-			// Lerps from the parent's position, not the child's own, so the child's previous
-			// offset is ignored on every step.
-			CAR.localPosition = Vector3.Lerp(HitCubeParent.localPosition,Vector3.zero,rotateSpeed);
+			// The car mesh eases from its own offset back to zero.
+			CAR.localPosition = Vector3.Lerp(CAR.localPosition,Vector3.zero,rotateSpeed);
 			HitCubeParent.localEulerAngles = Vector3.Lerp(HitCubeParent.localEulerAngles,new Vector3(0,197.6f,0),rotateSpeed);
 			HitCubeParent.localPosition = Vector3.Lerp(HitCubeParent.localPosition,new Vector3(0,-0.12f,0.5f),rotateSpeed);
 			

@@ -333,8 +333,9 @@ public class CarBase
         Transform people = parentBillCanvas.transform.Find("people");
         Transform Mask = parentBillCanvas.transform.Find("ScrollView/Viewport/Content/mask");
         // Entry 0 holds the overall score (info) and the people count (text). Later entries hold a
-        // 1-based billboard slot in info (parsed as int) and the review text. With only one entry,
-        // the score label is never written here.
+        // 1-based billboard slot in info (parsed as int) and the review text.
+        score.GetComponent<Text>().text = dic[0].info;
+        people.GetComponent<Text>().text = dic[0].text;
         for (int i = 1; i < dic.Count; i++)
         {
             int vlauePart = int.Parse(dic[i].info);
@@ -342,13 +343,11 @@ public class CarBase
             textParent.GetChild(vlauePart - 1).gameObject.SetActive(true);
             if (textParent.GetChild(i - 1).GetComponent<Text>().text == string.Empty)
                 textParent.GetChild(i - 1).gameObject.SetActive(false);
-            score.GetComponent<Text>().text = dic[0].info;
-            people.GetComponent<Text>().text = dic[0].text;
         }
         textParent.GetComponent<BillboardEngine>().InitTransform();
         textParent.GetComponent<BillboardEngine>().SetBillboardTarget();
 
-        float f = float.Parse(score.GetComponent<Text>().text);
+        float f = float.Parse(score.GetComponent<Text>().text, System.Globalization.CultureInfo.InvariantCulture);
         // The score must parse as a float out of 5; 4.5 gives a fill of 0.9.
         Mask.GetComponent<Image>().fillAmount = f / 5;
         LoadSource.Instance.loadSourceTool_ByWWWNormal.CurrentEvaluateInfo.Clear();

@@ -57,6 +57,7 @@ public class DealerUI : FormUI
         if (string.IsNullOrEmpty(call))
         {
             HintManager.Instance.Show(new HintMode(string.Empty,null));
+            return;
         }
         Application.OpenURL("tel://" + call);
 

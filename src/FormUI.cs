@@ -239,9 +239,8 @@ public class FormUI : MonoBehaviour
             wait--;
         }
 
-        // wait reaches 0 only when the service was still initializing, which is treated as a
-        // timeout.
-        if (wait <= 0)
+        // A service still initializing after the waits is treated as a timeout.
+        if (Input.location.status == LocationServiceStatus.Initializing)
         {
             HintManager.Instance.Show(new HintMode("定位超时", delegate ()
             {

@@ -202,9 +202,9 @@ public class HotPoint : MonoBehaviour
     {
 
         var color = hotPointIcon.color;
-        // Pulse alpha runs from 0.1 to 1.1. At speed 1, angle grows one radian per second, so one
-        // pulse lasts about 3.14 s.
-        color.a = (Mathf.Abs(Mathf.Sin(angle))) + 0.1f;
+        // Pulse alpha runs from 0.1 to 1.1, scaled by the fade that Update set. At speed 1, angle
+        // grows one radian per second, so one pulse lasts about 3.14 s.
+        color.a *= (Mathf.Abs(Mathf.Sin(angle))) + 0.1f;
         hotPointIcon.color = color;
         angle += Time.deltaTime * speed;
     }

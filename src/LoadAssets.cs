@@ -29,7 +29,7 @@ public class LoadAssets : MonoBehaviour
         uiManager.mainMenu.GetComponent<MainMenu>().Init();
         car.InitCar();
 
-        FindObjectOfType<ARreset>().Init();
+        ARreset.Instance().Init();
         uiManager.mainCanvas.transform.Find("arrow").GetComponent<Arrow>().Init();
         carPrefab.GetComponentInChildren<ArrowEnable>().Init();
         FindObjectOfType<DriveCar>().Init();

@@ -27,6 +27,13 @@ public class LogOfButton:MonoBehaviour  {
 
         }
       
+        if (UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops.Length> 0)
+        {
+            // Roof recolouring is wired only when the car has roof materials, before the default
+            // swatch is applied so that the roof takes it too.
+            EventManager.Instance().AddListener<ColorEvent>("ColorEvent", ChangeTopColor);
+
+        }
         ChangeColor_Car1();
         Transform imgChildTf = UImanager.Instance().windowColor.transform.GetChild(0).GetChild(0).GetChild(0);
         foreach (Transform child in imgChildTf)
@@ -36,13 +43,6 @@ public class LogOfButton:MonoBehaviour  {
             EventTriggerListenerForClick.Get(child.gameObject).onClick = ClickMethod;
         }
         currentSelect = imgChildTf.GetChild(0);
-
-        if (UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops.Length> 0)
-        {
-            // Roof recolouring is wired only when the car has roof materials.
-            EventManager.Instance().AddListener<ColorEvent>("ColorEvent", ChangeTopColor);
-
-        }
 
     }
 
@@ -172,8 +172,6 @@ public class LogOfButton:MonoBehaviour  {
         {
             string mName = UImanager.Instance().windowColor.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).name;
 
-            EventManager.Instance().TriggerListener<ColorEvent>("ColorEvent", new ColorEvent(mName));
-
             for (int i = 0; i < tiptop.childCount; i++)
             {
                 if (tiptop.GetChild(0).name == UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops[i].name)
@@ -182,6 +180,9 @@ public class LogOfButton:MonoBehaviour  {
 
                 }
             }
+
+            // As in ClickMethod, cartop is set before the event fires.
+            EventManager.Instance().TriggerListener<ColorEvent>("ColorEvent", new ColorEvent(mName));
         }
 
 
@@ -214,5 +215,6 @@ public class LogOfButton:MonoBehaviour  {
     void OnDestroy()
     {
         ChangeColor_Car1();
+        EventManager.Instance().RemoveListener<ColorEvent>("ColorEvent", ChangeTopColor);
     }
 }

@@ -48,6 +48,10 @@ public class RemouldItemButton : MonoBehaviour {
         
     }
 
+    void OnDestroy() {
+        RemouldMenu.list.Remove(this);
+    }
+
     private void OnPointUp(GameObject go)
     {
         

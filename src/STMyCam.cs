@@ -59,4 +59,12 @@ public class STMyCam : MonoBehaviour
             img.transform.localEulerAngles = new Vector3(0, 0, 180);
         }
     }
+
+    void OnDestroy()
+    {
+        if (camTexture != null)
+        {
+            camTexture.Stop();
+        }
+    }
 }

@@ -43,6 +43,9 @@ public class ShowFPS : MonoBehaviour
                 isShow = !isShow;
                 fps.gameObject.SetActive(isShow);
                 countTime = -1;
+                // Counting starts afresh when the display turns on.
+                m_FrameUpdate = 0;
+                m_LastUpdateShowTime = Time.realtimeSinceStartup;
             }
         }
         if (Input.touchCount == 0&&isPress)

@@ -101,10 +101,10 @@ public class UIElasticityEffet : MonoBehaviour {
             }
         } else if (type == typeEnum.vertical) {
             if (isCustom) {
-                StartCoroutine(VerticalMoveDU_Open(0));
+                StartCoroutine(VerticalMoveUD_Open(gridParent.childCount-1));
             }
             else {
-                StartCoroutine(VerticalMoveUD_Open(gridParent.childCount-1));
+                StartCoroutine(VerticalMoveDU_Open(0));
             }
         }
     }
@@ -131,10 +131,10 @@ public class UIElasticityEffet : MonoBehaviour {
             }
         } else if (type == typeEnum.vertical) {
             if (isCustom) {
-                StartCoroutine(VerticalMoveUD_Close(gridParent.childCount-1));
+                StartCoroutine(VerticalMoveDU_Close(0));
             }
             else {
-                StartCoroutine(VerticalMoveDU_Close(0));
+                StartCoroutine(VerticalMoveUD_Close(gridParent.childCount-1));
             }
         }
     }

@@ -39,6 +39,19 @@ public class ModifyTests
     }
 
     [Fact]
+    public void BackOnARoofedCarTheRoofTakesTheDefaultPaint()
+    {
+        OpenModify("btnSecondColor");
+        Run.Do("click " + Colors + "Black", "wait 2");
+        string cars = "MainCanvas/windowAddCar/Scroll/Viewport/Grid/";
+        Run.Do("click " + Ui.Menu + "btnSelectCar", "wait 2", "click " + cars + "1002", "wait 3", "click Canvas_SDK/WindowAlert/BtnRetry", "wait 4");
+        Run.Do("click " + Ui.Menu + "btnSelectCar", "wait 2", "click " + cars + "1001", "wait 4");
+        AllResources car = Run.Find("1001Prefab").GetComponent<AllResources>();
+        Assert.Equal(Color.red, car.carBody.color);
+        Assert.Equal(Color.red, car.cartop.color);
+    }
+
+    [Fact]
     public void AHubItemShowsItsWheelSetAndLogs()
     {
         OpenModify("btnSecondHub");

@@ -42,6 +42,23 @@ public class ShowcaseTests
     }
 
     [Fact]
+    public void OnADeviceWithADecimalCommaTheScoreStillFills()
+    {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Run.ShowCar();
+            Run.Do("click " + Menu + "btnEvaluate", "wait 1");
+            Assert.Equal(0.9f, Run.Find("MainCanvas/BillUI/ScrollView/Viewport/Content/mask").GetComponent<Image>().fillAmount, 3);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
     public void HotspotsToggleOpenTheirPanelAndFadeBehindTheCar()
     {
         Run.ShowCar();
