@@ -57,9 +57,7 @@ public class AudioManager
     {
         audioSourceSingle = GameObject.Find("AudioSourceSingle").GetComponent<AudioSource>();
 
-        // The new dictionary is replaced at once, so clipDic is LoadSource's DicSound instance
-        // itself, and changes there show here.
-        clipDic = new Dictionary<string, AudioClip>();
+        // clipDic is LoadSource's DicSound instance itself, so changes there show here.
         clipDic = LoadSource.Instance.DicSound;
     }
 

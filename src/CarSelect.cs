@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using System.Collections.Generic;
 using System.Security.Cryptography;
 using UnityEngine.UI;
 
@@ -28,11 +27,11 @@ public class CarSelect : DoNetCheck
     /// <summary>
     /// 解析JSON
     /// </summary>
-    /// <param name="jsonid"></param>
-    public void SetID(string jsonid)
+    /// <param name="json"></param>
+    public void SetID(string json)
     {
-        Debug.Log(jsonid);
-        if (string.IsNullOrEmpty(jsonid))
+        Debug.Log(json);
+        if (string.IsNullOrEmpty(json))
         {
             // The alert and early return cover missing input, a missing car ID and a missing media
             // ID.
@@ -40,16 +39,16 @@ public class CarSelect : DoNetCheck
             return;
         }
 
-        JsonToObj j = new JsonToObj(jsonid, "setid");
-        if (!string.IsNullOrEmpty(j.setid.carid))
-            GlobalControl.CAR_ID = j.setid.carid;
+        JsonToObj jto = new JsonToObj(json, "setid");
+        if (!string.IsNullOrEmpty(jto.setid.carid))
+            GlobalControl.CAR_ID = jto.setid.carid;
         else
         {
             AlertUI.Instance.SetAlert("资源找不到啦！", "对不起，我们会尽快修正这种错误。", "GoBack", null);
             return;
         }
-        if (!string.IsNullOrEmpty(j.setid.appid))
-            GlobalControl.appId = j.setid.appid;
+        if (!string.IsNullOrEmpty(jto.setid.appid))
+            GlobalControl.appId = jto.setid.appid;
         else
         {
             AlertUI.Instance.SetAlert("资源找不到啦！", "对不起，我们会尽快修正这种错误。", "GoBack", null);
@@ -58,10 +57,10 @@ public class CarSelect : DoNetCheck
         Debug.Log(GlobalControl.CAR_ID);
         Debug.Log(GlobalControl.appId);
         // Name and phone are optional; empty values keep the previous globals.
-        if (!string.IsNullOrEmpty(j.setid.username))
-            GlobalControl.userName = j.setid.username;
-        if (!string.IsNullOrEmpty(j.setid.userphone))
-            GlobalControl.tele = j.setid.userphone;
+        if (!string.IsNullOrEmpty(jto.setid.username))
+            GlobalControl.userName = jto.setid.username;
+        if (!string.IsNullOrEmpty(jto.setid.userphone))
+            GlobalControl.tele = jto.setid.userphone;
         testCarID = GlobalControl.CAR_ID;
         testMediaID = GlobalControl.appId;
         GameObject.Find("ButtonBacktoapp").GetComponent<Button>().enabled = true;
@@ -100,7 +99,7 @@ public class CarSelect : DoNetCheck
         yield return www;
         if (www.error == null)
         {
-            XmlToObj xls=new XmlToObj(www.text);
+            new XmlToObj(www.text);
             // An empty UrlAll stops here with only a log and no alert.
             if (string.IsNullOrEmpty(GlobalControl.UrlAll))
             {
@@ -119,10 +118,10 @@ public class CarSelect : DoNetCheck
     private IEnumerator DownLoadQueue(string carID)
     {
         // Reuses an existing LoadAssets so repeated downloads don't stack components.
-        LoadAssets la = transform.GetComponent<LoadAssets>();
-        if (la == null)
+        LoadAssets loadAssets = transform.GetComponent<LoadAssets>();
+        if (loadAssets == null)
         {
-            la = gameObject.AddComponent<LoadAssets>();
+            loadAssets = gameObject.AddComponent<LoadAssets>();
         }
         // Polls every 0.05 s with no timeout, so the download waits as long as
         // LoadState.isFinishLoad stays false.
@@ -132,6 +131,6 @@ public class CarSelect : DoNetCheck
         }
 
         // The prefab name is the car ID plus "Prefab", e.g. car "A1" loads "A1Prefab".
-        StartCoroutine(la.StartLoad(GlobalControl.UrlAll, carID, carID + "Prefab"));
+        StartCoroutine(loadAssets.StartLoad(GlobalControl.UrlAll, carID, carID + "Prefab"));
     }
 }

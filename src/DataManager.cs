@@ -67,36 +67,36 @@ public class DataManager
         yield return www;
         if (www.text!=null)
         {
-            string[] str = www.text.Split('\n');
-            List<string> s = new List<string>();
-            for (int i = 0; i < str.Length; i++)
+            string[] lines = www.text.Split('\n');
+            List<string> rows = new List<string>();
+            for (int i = 0; i < lines.Length; i++)
             {
-                s.Add(str[i]);
+                rows.Add(lines[i]);
             }
             // The first three lines are header rows. Reading stops at the first empty line (a lone
             // "\r" where lines end in "\r\n"), so rows after a blank line are ignored.
-            for (int i = 3; i < s.Count; i++)
+            for (int i = 3; i < rows.Count; i++)
             {
-                if(s[i].TrimEnd('\r').Equals(string.Empty))
+                if(rows[i].TrimEnd('\r').Equals(string.Empty))
                 {
                     break;
                 }
                 else
                 {
-                    string[] s1 = s[i].Split('\t');
+                    string[] fields = rows[i].Split('\t');
                     // Removes the last character of the row, which assumes rows end in "\r\n":
                     // splitting on '\n' leaves a trailing '\r'. For example,
                     // "7\tDoor\tBody\tpath\r" ends with the field "path".
-                    s1[s1.Length - 1] = s1[s1.Length - 1].Substring(0, s1[s1.Length - 1].Length - 1);
+                    fields[fields.Length - 1] = fields[fields.Length - 1].Substring(0, fields[fields.Length - 1].Length - 1);
                     if (name.Equals("CarNodeTable"))
                     {
                         // Rows are keyed by column 2, so a duplicate key replaces the earlier row.
-                        TableManager.Instance().CarNodeTableDic[s1[2]] = new CarNodeTable(s1);
+                        TableManager.Instance().CarNodeTableDic[fields[2]] = new CarNodeTable(fields);
                     }
                     else if(name.Equals("CarType"))
                     {
-                        TableManager.Instance().CarTypeDic[s1[2]] = new CarType(s1);
-                        MyCarManager.Instance().CarDic[s1[2]] = new CarBase(s1[2], s1[3]);
+                        TableManager.Instance().CarTypeDic[fields[2]] = new CarType(fields);
+                        MyCarManager.Instance().CarDic[fields[2]] = new CarBase(fields[2], fields[3]);
                     }
                 }
             }
@@ -109,26 +109,26 @@ public class DataManager
         }
         if(isFinish)
         {
-            string url = Application.persistentDataPath;
+            string dataPath = Application.persistentDataPath;
             // Versions are rebuilt from scratch on every CarType load.
             LoadSource.Instance.loadSourceTool_ByAB.carVersion = new Dictionary<string, string>();
-            if (File.Exists(url + "/CarVersion.txt"))
+            if (File.Exists(dataPath + "/CarVersion.txt"))
             {
-                WWW bundle = new WWW("file:///" + url + "/CarVersion.txt");
-                yield return bundle;
-                if (bundle.error != null)
+                WWW versionFile = new WWW("file:///" + dataPath + "/CarVersion.txt");
+                yield return versionFile;
+                if (versionFile.error != null)
                 {
                     Debug.LogError("CarVersion??");
                 }
-                string[] strs = bundle.text.Split('\n');
-                for (int i = 0; i < strs.Length; i++)
+                string[] versionLines = versionFile.text.Split('\n');
+                for (int i = 0; i < versionLines.Length; i++)
                 {
-                    string[] temp = strs[i].Split('\t');
+                    string[] fields = versionLines[i].Split('\t');
                     // Only lines with exactly two tab-separated fields (car id, version) are kept;
                     // other lines are ignored.
-                    if (temp.Length == 2)
+                    if (fields.Length == 2)
                     {
-                        LoadSource.Instance.loadSourceTool_ByAB.carVersion[temp[0]] = temp[1];
+                        LoadSource.Instance.loadSourceTool_ByAB.carVersion[fields[0]] = fields[1];
                     }
                 }
             }

@@ -19,30 +19,30 @@ public class JsonToObj {
         this.json = json;
 
     }
-    public JsonToObj(string ajson,string _type)
+    public JsonToObj(string jsonText,string type)
     {
-        switch (_type)
+        switch (type)
         {
             case "Init":
-                initInfo = ReadFileTool.JsonToClass<InitInfo>(ajson);
+                initInfo = ReadFileTool.JsonToClass<InitInfo>(jsonText);
                 break;
             case "Opertation":
-                operationResultInfo = ReadFileTool.JsonToClass<RecordUserOperationResult>(ajson);
+                operationResultInfo = ReadFileTool.JsonToClass<RecordUserOperationResult>(jsonText);
                 break;
             case "setid":
-                setid = ReadFileTool.JsonToClass<SetID>(ajson);
+                setid = ReadFileTool.JsonToClass<SetID>(jsonText);
                 break;
             case "HotPointList":
-                hotPointListInfo = ReadFileTool.JsonToClass<HotPointListInfo>(ajson);
+                hotPointListInfo = ReadFileTool.JsonToClass<HotPointListInfo>(jsonText);
                 break;
             case "PriceList":
-                priceListInfo = ReadFileTool.JsonToClass<PriceListInfo>(ajson);
+                priceListInfo = ReadFileTool.JsonToClass<PriceListInfo>(jsonText);
                 break;
             case "AdvertiseList":
-                advertiseListInfo = ReadFileTool.JsonToClass<AdvertiseListInfo>(ajson);
+                advertiseListInfo = ReadFileTool.JsonToClass<AdvertiseListInfo>(jsonText);
                 break;
             case "EvaluateList":
-                evaluateListInfo = ReadFileTool.JsonToClass<EvaluateListInfo>(ajson);
+                evaluateListInfo = ReadFileTool.JsonToClass<EvaluateListInfo>(jsonText);
                 break;
 
         }
@@ -73,13 +73,11 @@ public class JsonToObj {
     /// <returns></returns>
     public SSSSInfo[] JsonTo4S()
     {
-        Agency lcs = ReadFileTool.JsonToClass<Agency>(json);
-        return lcs.dealers;
+        return ReadFileTool.JsonToClass<Agency>(json).dealers;
 
     }
     public CarInfo[] JsonToCarInfo()
     {
-        Agency lcs = ReadFileTool.JsonToClass<Agency>(json);
-        return lcs.cars;
+        return ReadFileTool.JsonToClass<Agency>(json).cars;
     }
 }

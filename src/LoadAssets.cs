@@ -18,12 +18,12 @@ public class LoadAssets : MonoBehaviour
         }
 
         AssetBundle carBundle = LoadSource.Instance.loadSourceTool_ByAB.GetAB();
-        GameObject carPrefab = Instantiate(carBundle.LoadAsset<GameObject>(prefabName));
-        carPrefab.name = prefabName;
+        GameObject carObject = Instantiate(carBundle.LoadAsset<GameObject>(prefabName));
+        carObject.name = prefabName;
         carBundle.Unload(false);
 
         CarBase car = MyCarManager.Instance().CarDic[carID];
-        car.CarModel = carPrefab.transform.Find(TableManager.Instance().FindData<CarNodeTable>(CarNodeName.CarModel).NodePath);
+        car.CarModel = carObject.transform.Find(TableManager.Instance().FindData<CarNodeTable>(CarNodeName.CarModel).NodePath);
         MyCarManager.Instance().CurrentCar = car;
         UImanager uiManager = UImanager.Instance();
         uiManager.mainMenu.GetComponent<MainMenu>().Init();
@@ -31,7 +31,7 @@ public class LoadAssets : MonoBehaviour
 
         ARreset.Instance().Init();
         uiManager.mainCanvas.transform.Find("arrow").GetComponent<Arrow>().Init();
-        carPrefab.GetComponentInChildren<ArrowEnable>().Init();
+        carObject.GetComponentInChildren<ArrowEnable>().Init();
         FindObjectOfType<DriveCar>().Init();
         uiManager.windowAddCar.GetComponent<ChangeCar>().InitCarList();
         foreach (UIFollowEffect follow in FindObjectsOfType<UIFollowEffect>())

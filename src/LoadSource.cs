@@ -162,7 +162,7 @@ public class LoadSource : DoNetCheck
         yield return www;
         if (www.error == null)
         {
-            XmlToObj xmlToObj = new XmlToObj(www.text);
+            new XmlToObj(www.text);
         }
         else
         {

@@ -82,12 +82,12 @@ public class LoadSourceTool_ByAB
         }
         else
         {
-            int i;
+            int carId;
             string[] bundlePathNames = bundlePathName.Split('/');
-            if (int.TryParse(bundlePathNames[bundlePathNames.Length - 1], out i)) //判断生成一个变量
+            if (int.TryParse(bundlePathNames[bundlePathNames.Length - 1], out carId)) //判断生成一个变量
             {
-                if (carVersion.ContainsKey(i.ToString()) && 
-                    bundleManifest_Net.GetAssetBundleHash(bundlePathName) == Hash128.Parse(carVersion[i.ToString()]))
+                if (carVersion.ContainsKey(carId.ToString()) && 
+                    bundleManifest_Net.GetAssetBundleHash(bundlePathName) == Hash128.Parse(carVersion[carId.ToString()]))
                 {
                     loadSource.IsNeedRefresh = 0;
                     bundleManifest = bundleManifest_Local;
@@ -505,16 +505,16 @@ public class LoadSourceTool_ByAB
             LoadState.Instance.WWWLoad();
             GlobalControl.newDown = true;
         }
-        WWW m_Download = new WWW(path);
-        AssetBundleManager.AddDownload(bundleName, m_Download);
-        yield return m_Download;
-        if (m_Download.error != null)
+        WWW download = new WWW(path);
+        AssetBundleManager.AddDownload(bundleName, download);
+        yield return download;
+        if (download.error != null)
         {
             AlertUI.Instance.SetAlert(GlobalControl.DocumentDic["NoSource"].Head, GlobalControl.DocumentDic["NoSource"].Content, "GoBack");
             yield break;
         }
 
-        byte[] encryptedData = m_Download.bytes;
+        byte[] encryptedData = download.bytes;
         if (isCarNeedRefesh)
         {
             File.WriteAllBytes(Application.persistentDataPath + "/" + GlobalControl.CAR_ID + ".bytes", encryptedData);
@@ -560,17 +560,16 @@ public class LoadSourceTool_ByAB
         return decryData;
     }
 
-    private static void packXor(byte[] _data, int _len, string _pstr)
+    private static void packXor(byte[] data, int length, string key)
     {
-        int len = _len;
-        int slen = 0;
-        for (int i = 0; i < len; ++i)
+        int keyIndex = 0;
+        for (int i = 0; i < length; ++i)
         {
-            if (slen >= _pstr.Length)
+            if (keyIndex >= key.Length)
             {
-                slen = 0;
+                keyIndex = 0;
             }
-            _data[i] ^= (byte)_pstr[slen++];
+            data[i] ^= (byte)key[keyIndex++];
         }
     }
 

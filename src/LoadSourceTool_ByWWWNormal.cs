@@ -19,7 +19,7 @@ public class LoadSourceTool_ByWWWNormal
 	/// </summary>
 	private LoadSource loadSource;
 	private Dictionary<string, HotPointInfo> currentPointInfo = null;
-	private HotPointListInfo jsonPointInfo;
+	private HotPointListInfo serverPointInfo;
 	private List<IEnumerator> waitForDownloadList = new List<IEnumerator>();
 	private FileInfo fileInfo = null;
 	private int waitCount = 0;
@@ -38,10 +38,10 @@ public class LoadSourceTool_ByWWWNormal
 	{
 		//每次加载之前 先确定一下此时的状态
 		loadSource.IsNeedRefresh = -1;
-		jsonPointInfo = list;//这个是从服务器拿到的 当前应该获取的数据信息
+		serverPointInfo = list;//这个是从服务器拿到的 当前应该获取的数据信息
 		// The folder is taken from the first hotspot only, so every entry is assumed to share one
 		// folder; an empty hotPoint array throws here.
-		string folderPath = jsonPointInfo.hotPoint[0].localPath;
+		string folderPath = serverPointInfo.hotPoint[0].localPath;
 		folderPath = folderPath.Replace("/movie", string.Empty);//由于是图片文件夹 所以需要将 /movie 去掉
 		folderPath = folderPath.Replace("/pic", string.Empty);//凡是去掉 /pic
 		folderPath = Application.persistentDataPath + "/" + folderPath;//获取到文件夹本本地路径
@@ -85,12 +85,12 @@ public class LoadSourceTool_ByWWWNormal
 		}
 		//经过上面的过程读取后 我们拿到当前本地照片情况
 		//从服务器上拿到信息。如果不相等 那直接更新
-		if (currentPointInfo.Count != jsonPointInfo.hotPoint.Length)
+		if (currentPointInfo.Count != serverPointInfo.hotPoint.Length)
 		{
 			loadSource.IsNeedRefresh = 1;
 		}
 		//现在 有需要更新的吗？ 对比版本信息
-		foreach (var item in jsonPointInfo.hotPoint)
+		foreach (var item in serverPointInfo.hotPoint)
 		{
 			if (loadSource.IsNeedRefresh == 1)//如果IsNeedRefresh 为1 ——表示需要刷新 跳出循环
 				break;
@@ -160,7 +160,7 @@ public class LoadSourceTool_ByWWWNormal
 			}
 
 			//更新本地已有的
-			foreach (var item in jsonPointInfo.hotPoint)
+			foreach (var item in serverPointInfo.hotPoint)
 			{
 				if (currentPointInfo.ContainsKey(item.name))
 				{
@@ -196,8 +196,8 @@ public class LoadSourceTool_ByWWWNormal
 		sw.Dispose();
 
 		sw = fileInfo.AppendText();
-		//经过上面的步骤 jsonPointInfo 即是所有的联机数据
-		foreach (var item in jsonPointInfo.hotPoint)
+		//经过上面的步骤 serverPointInfo 即是所有的联机数据
+		foreach (var item in serverPointInfo.hotPoint)
 		{
 			string localfilepath = Application.persistentDataPath + "/" + item.localPath + "/" + item.name;
 			if (!IsUnderDataPath(localfilepath))
@@ -252,7 +252,7 @@ public class LoadSourceTool_ByWWWNormal
 		// always mirrors the server once a refresh runs.
 		currentPointInfo.Clear();
 
-		foreach (var item in jsonPointInfo.hotPoint)
+		foreach (var item in serverPointInfo.hotPoint)
 		{
 			currentPointInfo[item.name] = new HotPointInfo(item.name, item.sourceURL, item.carTitle, item.hotPointTitle, item.content, item.sourceType, item.part, item.number, item.version);
 			currentPointInfo[item.name].localPath = item.localPath;
@@ -377,10 +377,10 @@ public class LoadSourceTool_ByWWWNormal
 	private void LoadHotpointWithoutSource(HotPointListInfo list)
 	{
 		currentPointInfo = new Dictionary<string, HotPointInfo>();
-		jsonPointInfo = list;
-		for (int i = 0; i < jsonPointInfo.hotPoint.Length; i++)
+		serverPointInfo = list;
+		for (int i = 0; i < serverPointInfo.hotPoint.Length; i++)
 		{
-			currentPointInfo[jsonPointInfo.hotPoint[i].name] = jsonPointInfo.hotPoint[i];
+			currentPointInfo[serverPointInfo.hotPoint[i].name] = serverPointInfo.hotPoint[i];
 		}
 
 		EventManager.Instance().TriggerListener<CheckSourceEvent>("CheckSource", new CheckSourceEvent("HotPoint"));
@@ -399,9 +399,7 @@ public class LoadSourceTool_ByWWWNormal
 	/// </summary>
 	public void LoadTextSource(TextInfoList list)
 	{
-		string path = Application.persistentDataPath;
 		string name = string.Empty;
-		path = Application.persistentDataPath;
 
 
 		if (list is PriceListInfo)

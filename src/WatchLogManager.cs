@@ -30,7 +30,7 @@ public class WatchLogManager
 		post.Add("oper", GlobalControl.operation);
 		post.Add("appid", GlobalControl.appId);
 		post.Add("bundleid", GlobalControl.bundleId);
-		// num 5 allows up to five retries after the first failure, six attempts in total.
+		// A retriesLeft of 5 allows up to five retries after the first failure, six attempts in total.
 		LoadSource.Instance.StartCustomCoroutine(Post(GlobalControl.ROOTurl + GlobalControl.bookTestDriveURL, post, callback, 5));
 
 	}
@@ -53,7 +53,7 @@ public class WatchLogManager
 	#endregion
 
 	#region 申购车辆
-	public void PostLogBillBookCar(JTOCallback jsonTo, string name)
+	public void PostLogBillBookCar(JTOCallback callback, string name)
 	{
 		Dictionary<string, string> post = new Dictionary<string, string>();
 		post.Add("uid", GlobalControl.userID);
@@ -66,7 +66,7 @@ public class WatchLogManager
 		post.Add("v_operation", GlobalControl.operationVerson);
 		post.Add("operation", GlobalControl.operation);
 		post.Add("appid", GlobalControl.appId);
-		LoadSource.Instance.StartCustomCoroutine(Post(GlobalControl.ROOTurl + GlobalControl.BillBookCarURL, post, jsonTo, 5));
+		LoadSource.Instance.StartCustomCoroutine(Post(GlobalControl.ROOTurl + GlobalControl.BillBookCarURL, post, callback, 5));
 	}
 	#endregion
 
@@ -88,9 +88,9 @@ public class WatchLogManager
 
 	#region 公共方法
 	/// <summary>
-	/// Fire-and-forget form POST that is skipped when offline and discards the response body.
+	/// Fire-and-forget form PostWithoutCallback that is skipped when offline and discards the response body.
 	/// </summary>
-	private IEnumerator POST(string url, Dictionary<string, string> post)
+	private IEnumerator PostWithoutCallback(string url, Dictionary<string, string> post)
 	{
 		if (GlobalControl.isOnLine)
 		{
@@ -113,10 +113,10 @@ public class WatchLogManager
 	}
 
 	/// <summary>
-	/// On an error the method restarts itself with num-1. The no-network hint shows only once num
-	/// reaches 0, and the callback runs only on success.
+	/// On an error the method restarts itself with retriesLeft-1. The no-network hint shows only
+	/// once retriesLeft reaches 0, and the callback runs only on success.
 	/// </summary>
-	private IEnumerator Post(string url, Dictionary<string, string> dic, JTOCallback callback, int num)
+	private IEnumerator Post(string url, Dictionary<string, string> dic, JTOCallback callback, int retriesLeft)
 	{
 		WWWForm form = new WWWForm();
 		foreach (KeyValuePair<string, string> post_arg in dic)
@@ -129,13 +129,13 @@ public class WatchLogManager
 		Debug.Log(www.text);
 		if (www.error != null)
 		{
-			if (num <= 0)
+			if (retriesLeft <= 0)
 			{
 				HintManager.Instance.Show(new HintMode(GlobalControl.DocumentDic["NoNetWork"].Content, null));
 				yield break;
 			}
-			num--;
-			LoadSource.Instance.StartCustomCoroutine(Post(url, dic, callback, num));
+			retriesLeft--;
+			LoadSource.Instance.StartCustomCoroutine(Post(url, dic, callback, retriesLeft));
 			Debug.Log(www.error);
 		}
 		else
@@ -162,7 +162,7 @@ public class WatchLogManager
 		post.Add("appid", GlobalControl.appId);
 		post.Add("bundleid", GlobalControl.bundleId);
 		post.Add("car", GlobalControl.CAR_ID);
-		LoadSource.Instance.StartCustomCoroutine(GET(GlobalControl.ROOTurl + GlobalControl.initURL, post));
+		LoadSource.Instance.StartCustomCoroutine(GetWithoutCallback(GlobalControl.ROOTurl + GlobalControl.initURL, post));
 	}
 
 
@@ -216,11 +216,9 @@ public class WatchLogManager
 
 	public static string GetMacAddress()
 	{
-		string macAddress = string.Empty;
 		AndroidJavaClass odClass = new AndroidJavaClass("com.unity3d.GetMac.MainActivity");
 		//静态调用		
-		macAddress = odClass.CallStatic<string>("GetMAC");
-		return macAddress;
+		return odClass.CallStatic<string>("GetMAC");
 	}
 
 
@@ -250,7 +248,7 @@ public class WatchLogManager
 		post.Add("uid", GlobalControl.userID);
 		post.Add("token", GlobalControl.token);
 		post.Add("factory", GlobalControl.factory);
-		post.Add("loc", loc.ToString());
+		post.Add("loc", loc);
 		post.Add("v_sdk", GlobalControl.sdkVerson);
 		post.Add("oper", GlobalControl.operation);
 		post.Add("appid", GlobalControl.appId);
@@ -269,10 +267,10 @@ public class WatchLogManager
 		post.Add("bundleid", GlobalControl.bundleId);
 		// A dotted key such as "a.b" posts only its first segment with the value. Keys outside the
 		// switch add no action field, but the request is still sent.
-		string[] s = _key.Split('.');
-		if (s.Length == 2)
+		string[] keyParts = _key.Split('.');
+		if (keyParts.Length == 2)
 		{
-			post.Add(s[0], _value);
+			post.Add(keyParts[0], _value);
 		}
 		else
 		{
@@ -323,9 +321,9 @@ public class WatchLogManager
 				
 			}
 		}
-		// This is sent to LogURL, so the ROOTurl + operationURL branch inside GET does not match
-		// it.
-		LoadSource.Instance.StartCustomCoroutine(GET(GlobalControl.LogURL + GlobalControl.operationURL, post));
+		// This is sent to LogURL, so the ROOTurl + operationURL branch inside GetWithoutCallback does
+		// not match it.
+		LoadSource.Instance.StartCustomCoroutine(GetWithoutCallback(GlobalControl.LogURL + GlobalControl.operationURL, post));
 	}
 	public void GetLog4SInfo(JTOCallback callback,string carid = "")
 	{
@@ -361,20 +359,20 @@ public class WatchLogManager
 
 	#region 公共方法
 	//这个方法不用管返回值
-	private IEnumerator GET(string url, Dictionary<string, string> post)
+	private IEnumerator GetWithoutCallback(string url, Dictionary<string, string> post)
 	{
 		if (GlobalControl.isOnLine)
 		{
-			string posturl = string.Empty;
+			string query = string.Empty;
 			foreach (KeyValuePair<string, string> post_arg in post)
 			{
-				posturl += post_arg.Key + "=" + WWW.EscapeURL(post_arg.Value) + "&";
+				query += post_arg.Key + "=" + WWW.EscapeURL(post_arg.Value) + "&";
 			}
 			// Removes the trailing "&"; an empty dictionary would make Substring(0, -1) throw, but
 			// every caller adds fields.
-			posturl = posturl.Substring(0, posturl.Length - 1);
+			query = query.Substring(0, query.Length - 1);
 			Debug.Log(url);
-			WWW www = new WWW(url + "?" + posturl);
+			WWW www = new WWW(url + "?" + query);
 			yield return www;
 			if (www.error != null)
 			{
@@ -386,13 +384,13 @@ public class WatchLogManager
 				// ROOTurl-based urls are handled here.
 				if (url.Equals(GlobalControl.ROOTurl + GlobalControl.operationURL))
 				{
-					JsonToObj tem = new JsonToObj(www.text, "Opertation");
+					JsonToObj response = new JsonToObj(www.text, "Opertation");
 				               
 				}
 				else if (url.Equals(GlobalControl.ROOTurl + GlobalControl.initURL))
 				{
-					JsonToObj tem = new JsonToObj(www.text, "Init");
-					if (tem.initInfo.errmsg != null)
+					JsonToObj response = new JsonToObj(www.text, "Init");
+					if (response.initInfo.errmsg != null)
 					{
 						Debug.LogError("提交失败");
 					}
@@ -400,37 +398,37 @@ public class WatchLogManager
 					{
 						// A successful init stores the uid, token and factory that later requests
 						// send.
-						GlobalControl.userID = tem.initInfo.uid;
-						GlobalControl.token = tem.initInfo.token;
-						GlobalControl.factory = tem.initInfo.factory_id;
+						GlobalControl.userID = response.initInfo.uid;
+						GlobalControl.token = response.initInfo.token;
+						GlobalControl.factory = response.initInfo.factory_id;
 					}
 				}
 			}
 		}
 	}
 
-	private IEnumerator Get(string url, Dictionary<string, string> dic, JTOCallback callback, int num)
+	private IEnumerator Get(string url, Dictionary<string, string> dic, JTOCallback callback, int retriesLeft)
 	{
-		string posturl = string.Empty;
+		string query = string.Empty;
 		foreach (KeyValuePair<string, string> post_arg in dic)
 		{
-			posturl += post_arg.Key + "=" + WWW.EscapeURL(post_arg.Value) + "&";
+			query += post_arg.Key + "=" + WWW.EscapeURL(post_arg.Value) + "&";
 		}
-		posturl = posturl.Substring(0, posturl.Length - 1);
+		query = query.Substring(0, query.Length - 1);
 		Debug.Log(url);
-		WWW www = new WWW(url + "?" + posturl);
+		WWW www = new WWW(url + "?" + query);
 		// The wait hint is shown again on every retry and turned off only on success.
 		HintManager.Instance.Show(new HintMode(HintMode.EHintType.wait, null));
 		yield return www;
 		if (www.error != null)
 		{
-			if (num <= 0)
+			if (retriesLeft <= 0)
 			{
 				HintManager.Instance.Show(new HintMode(GlobalControl.DocumentDic["NoNetWork"].Content, null));
 				yield break;
 			}
-			num--;
-			LoadSource.Instance.StartCustomCoroutine(Get(url, dic, callback, num));
+			retriesLeft--;
+			LoadSource.Instance.StartCustomCoroutine(Get(url, dic, callback, retriesLeft));
 			Debug.Log(www.error);
 		}
 		else

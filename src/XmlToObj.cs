@@ -286,9 +286,8 @@ public class XmlToObj
         XmlNodeList xnl = _doc.SelectSingleNode("root").ChildNodes;
         for (int i = 0; i < xnl.Count; i++)
         {
-            XmlNode xn1 = xnl[i];
             _per.testDrive = xnl[i].SelectSingleNode("testDrive").InnerText;
-            _per.agency = xnl[i].SelectSingleNode("agency").InnerText; ;
+            _per.agency = xnl[i].SelectSingleNode("agency").InnerText;
         }
         return _per;
     }
