@@ -80,12 +80,12 @@ public class AnimatorComponent : BaseComponent
     public IEnumerator CheckAllAnimator(CarTestCallBack callback)
     {
         MainMenu.canClick = false;
-        int isAllFinish = 0;
+        int finishedCount = 0;
         // A part that cannot play counts as finished once it is closed.
-        while (isAllFinish < aniList.Count)
+        while (finishedCount < aniList.Count)
         {
             //每次都必须重置标识位，否则会导致意外
-            isAllFinish = 0;
+            finishedCount = 0;
             for (int i = 0; i < aniList.Count; i++)
             {
                 // Each element of aniList must carry a ModelPoint. A node that Find did not locate
@@ -94,7 +94,7 @@ public class AnimatorComponent : BaseComponent
                 {
                     if (aniList[i].GetComponent<ModelPoint>().IsTrigger == false)
                     {
-                        isAllFinish++;
+                        finishedCount++;
                     }
                     else
                     {
@@ -105,7 +105,7 @@ public class AnimatorComponent : BaseComponent
                 }
                 else if (aniList[i].GetComponent<ModelPoint>().IsTrigger == false)
                 {
-                    isAllFinish++;
+                    finishedCount++;
                 }
             }
             // Waits one frame so the triggered animations can advance before the next check.
@@ -118,7 +118,7 @@ public class AnimatorComponent : BaseComponent
     /// <summary>
     /// Reports "yes" or "no" depending only on whether the target has a ModelPoint.
     /// </summary>
-    public string FindNode(Transform target)
+    public string HasModelPoint(Transform target)
     {
         if (target.GetComponent<ModelPoint>() != null)
         {

@@ -18,12 +18,12 @@ public class BackToApp : MonoBehaviour {
     {
         if (Instance != null)
         {
-            Destroy(transform.GetComponent<BackToApp>());
+            Destroy(this);
         }
     }
     void Start()
     {
-        Instance = GetComponent<BackToApp>();
+        Instance = this;
     }
 
     public void BackMethod()
@@ -32,7 +32,7 @@ public class BackToApp : MonoBehaviour {
         // the native quit hook. Android finishes the activity directly.
         if (Application.platform == RuntimePlatform.WebGLPlayer || Application.platform == RuntimePlatform.OSXEditor) //gl
         {
-            StartCoroutine(WaitUIclose());
+            StartCoroutine(TearDownAndLeave());
         }
         else if (Application.platform == RuntimePlatform.Android)  //AD
         {
@@ -40,7 +40,7 @@ public class BackToApp : MonoBehaviour {
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer) //IOS
         {
-            StartCoroutine(WaitUIclose());
+            StartCoroutine(TearDownAndLeave());
         }
 
         // Turned 90 degrees about X so it is edge-on. AllResources.ObjPosition sets the rotation
@@ -49,7 +49,7 @@ public class BackToApp : MonoBehaviour {
         transform.localEulerAngles = new Vector3(90, 0, 0);
     }
 
-    IEnumerator WaitUIclose()
+    IEnumerator TearDownAndLeave()
     {
         // Teardown order: car, AR scene, bundles, gyro object and events, then unused assets and
         // GC. A one-second wait follows before the reload or quit.

@@ -16,7 +16,7 @@ public class BtnSecondAccelerateSpeedTest : BtnBase
     public override int InterfaceClose(GameObject go)
     {
         // 判断行驶状态
-        int runState = uiManager.car.GetComponent<DriveComponent>().IsRunning; //0-关闭 1-减速 2-加速
+        int runState = uiManager.car.GetComponent<DriveComponent>().RunState; //0-关闭 1-减速 2-加速
         // 判断点击方向
         if (uiManager.LastButton == uiManager.CurrentButton)
         {
@@ -31,7 +31,7 @@ public class BtnSecondAccelerateSpeedTest : BtnBase
         else if (uiManager.CurrentButton == uiManager.BtnsDic[ButtonName.BtnDecSpeed].btnGO
             && runState == 2)
         {
-            // The car is not stopped here, so IsRunning stays 2, which the deceleration click
+            // The car is not stopped here, so RunState stays 2, which the deceleration click
             // requires to start.
             uiManager.CurrentWindowLinkName = string.Empty;
             BackstageInteraction.Instance().Test("accelerate_test", "0");
@@ -61,7 +61,7 @@ public class BtnSecondAccelerateSpeedTest : BtnBase
     public override void ClickButton(GameObject go)
     {
         // Ignored while the car is moving in either direction, so a test cannot restart mid-run.
-        if (uiManager.car.GetComponent<DriveComponent>().IsRunning != 0)
+        if (uiManager.car.GetComponent<DriveComponent>().RunState != 0)
         {
             return;
         }

@@ -15,7 +15,7 @@ public class BtnSecondDecelerateSpeedTest : BtnBase
     public override int InterfaceClose(GameObject go)
     {
         // 判断行驶状态
-        int runState = uiManager.car.GetComponent<DriveComponent>().IsRunning; // 0-关闭
+        int runState = uiManager.car.GetComponent<DriveComponent>().RunState; // 0-关闭
         // 判断点击方向
         if (uiManager.LastButton == uiManager.CurrentButton)
         {
@@ -53,7 +53,7 @@ public class BtnSecondDecelerateSpeedTest : BtnBase
         uiManager.car.canCarClickAni = false;
         // Deceleration can only start from a running acceleration test (state 2). Otherwise the
         // button is queued in waitForSetActive and nothing is reported.
-        if (uiManager.car.GetComponent<DriveComponent>().IsRunning == 2)
+        if (uiManager.car.GetComponent<DriveComponent>().RunState == 2)
         {
             uiManager.car.GetComponent<DriveComponent>().TestDriveCar(-1);
             uiManager.CurrentWindowLinkName = btnName;

@@ -33,7 +33,7 @@ public class BtnSecondEnduranceMileage : BtnBase
         return 0;
     }
     /// <summary>
-    /// Has no IsRunning guard. The drive starts after the door animation is recovered.
+    /// Has no RunState guard. The drive starts after the door animation is recovered.
     /// </summary>
     public override void ClickButton(GameObject go)
     {

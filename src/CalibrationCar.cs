@@ -39,10 +39,10 @@ public class CalibrationCar : MonoBehaviour {
 			transform.localScale = Vector3.Lerp(transform.localScale,targetPos.localScale,rotateSpeed);
 			// Each lerp only halves the gap at 0.5, so the loop ends on a near-equal test and then
 			// snaps exactly to the target.
-			bool bol = Vector3.Distance(transform.localRotation.eulerAngles,targetPos.localRotation.eulerAngles) <= 0.00001f &&
+			bool reachedTarget = Vector3.Distance(transform.localRotation.eulerAngles,targetPos.localRotation.eulerAngles) <= 0.00001f &&
 				Vector3.Distance(transform.localPosition,targetPos.localPosition) <= 0.0001f && 
 					Vector3.Distance(transform.localScale,targetPos.localScale) <= 0.0001f;
-			if(bol){
+			if(reachedTarget){
 				transform.localRotation = targetPos.localRotation;
 				transform.localPosition = targetPos.localPosition;
 				transform.localScale = targetPos.localScale;
@@ -54,12 +54,12 @@ public class CalibrationCar : MonoBehaviour {
 		StopCoroutine("Move");
 		Transform HitCubeParent = transform.parent;
 		// Assumes the car mesh is the first child; throws if this transform has no children.
-		Transform CAR = transform.GetChild(0);
+		Transform carModel = transform.GetChild(0);
 		yield return 0;
 		while(true){	
 			yield return 0;
 			// The car mesh eases from its own offset back to zero.
-			CAR.localPosition = Vector3.Lerp(CAR.localPosition,Vector3.zero,rotateSpeed);
+			carModel.localPosition = Vector3.Lerp(carModel.localPosition,Vector3.zero,rotateSpeed);
 			HitCubeParent.localEulerAngles = Vector3.Lerp(HitCubeParent.localEulerAngles,new Vector3(0,197.6f,0),rotateSpeed);
 			HitCubeParent.localPosition = Vector3.Lerp(HitCubeParent.localPosition,new Vector3(0,-0.12f,0.5f),rotateSpeed);
 			
@@ -68,18 +68,18 @@ public class CalibrationCar : MonoBehaviour {
 			transform.localScale = Vector3.Lerp(transform.localScale,carScale,rotateSpeed);
 			Debug.Log(transform.localScale);
 			if(transform.localScale.x <=.7f){
-				Debug.Log("sssss");;
+				Debug.Log("sssss");
 			}
 			// Looser tolerance than in Move (0.01 against 0.0001), so the return finishes sooner
 			// and then snaps.
-			bool bol = Vector3.Distance(transform.localRotation.eulerAngles,carRotation.eulerAngles) <= 0.01f &&
+			bool reachedHome = Vector3.Distance(transform.localRotation.eulerAngles,carRotation.eulerAngles) <= 0.01f &&
 				Vector3.Distance(transform.localPosition,carLocalPos) <= 0.01f && 
 				Vector3.Distance(transform.localScale,carScale) <= 0.01f;
-			if(bol){
+			if(reachedHome){
 				Debug.Log(carLocalPos + " " + carScale  +"    "+ carRotation);
 				
 
-				CAR.localPosition = Vector3.zero;
+				carModel.localPosition = Vector3.zero;
 				HitCubeParent.localEulerAngles = new Vector3(0,197.6f,0);
 				HitCubeParent.localPosition = new Vector3(0,-0.12f,0.5f);
 

@@ -229,13 +229,13 @@ public class CarBase
             {
                 currentPanel = parent.Find(keyValue.Value.part);
             }
-            Transform tempGO = currentPanel.Find(keyValue.Value.number + "_point");
+            Transform point = currentPanel.Find(keyValue.Value.number + "_point");
             // Renaming means "<number>_point" cannot be found again on a second run. A duplicate
             // name overwrites the earlier entry in hotPointDic.
-            tempGO.name = keyValue.Value.name;
-            tempGO.gameObject.SetActive(true);
+            point.name = keyValue.Value.name;
+            point.gameObject.SetActive(true);
             hotPointDic[keyValue.Value.name] = keyValue.Value;
-            tempGO.gameObject.AddComponent<HotPoint>().Init();
+            point.gameObject.AddComponent<HotPoint>().Init();
         }
     }
 
@@ -287,32 +287,32 @@ public class CarBase
         // Child 0 is a template. It is cloned once per price, then destroyed. With an empty list,
         // the grid is left with no cells.
         Transform originalCell = parent.GetChild(0);
-        List<PriceInfo> dic = LoadSource.Instance.loadSourceTool_ByWWWNormal.CurrentPriceInfo;
-        for (int i = 0; i < dic.Count; i++)
+        List<PriceInfo> prices = LoadSource.Instance.loadSourceTool_ByWWWNormal.CurrentPriceInfo;
+        for (int i = 0; i < prices.Count; i++)
         {
-            Transform parentCell = GameObject.Instantiate(originalCell.gameObject).transform;
-            parentCell.SetParent(parent);
-            parentCell.Find("Price").GetComponent<Text>().text = dic[i].price;
-            parentCell.Find("Detail").GetComponent<Text>().text = dic[i].info;
-            parentCell.name = i.ToString();
-            parentCell.localScale = Vector3.one;
+            Transform cell = GameObject.Instantiate(originalCell.gameObject).transform;
+            cell.SetParent(parent);
+            cell.Find("Price").GetComponent<Text>().text = prices[i].price;
+            cell.Find("Detail").GetComponent<Text>().text = prices[i].info;
+            cell.name = i.ToString();
+            cell.localScale = Vector3.one;
         }
 
         GameObject.Destroy(originalCell.gameObject);
 
-        float width, widthTemp;
+        float viewportWidth, gridWidth;
         float cellWidth = parent.GetComponent<GridLayoutGroup>().cellSize.x;
         cellWidth += parent.GetComponent<GridLayoutGroup>().spacing.x;
-        float cellCount = dic.Count;
+        float cellCount = prices.Count;
         // The viewport shows at most three cells. With cell 200, spacing 20 and five prices:
         // viewport 3*220-20 = 640, grid 5*220-20 = 1080, grid offset 1080/2-640/2 = 220.
-        width = cellWidth * (cellCount > 3 ? 3f : cellCount) - parent.GetComponent<GridLayoutGroup>().spacing.x;
+        viewportWidth = cellWidth * (cellCount > 3 ? 3f : cellCount) - parent.GetComponent<GridLayoutGroup>().spacing.x;
         parent.parent.localPosition = new Vector3(0, 0, 0);
-        parent.parent.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
-        widthTemp = cellWidth * cellCount - parent.GetComponent<GridLayoutGroup>().spacing.x;
-        parent.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, widthTemp);
-        parent.localPosition = new Vector3(widthTemp / 2 - width / 2, 0, 0);
-        parent.parent.parent.GetComponent<GridLayoutGroup>().cellSize = new Vector2(width, parent.parent.parent.GetComponent<GridLayoutGroup>().cellSize.y);
+        parent.parent.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, viewportWidth);
+        gridWidth = cellWidth * cellCount - parent.GetComponent<GridLayoutGroup>().spacing.x;
+        parent.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, gridWidth);
+        parent.localPosition = new Vector3(gridWidth / 2 - viewportWidth / 2, 0, 0);
+        parent.parent.parent.GetComponent<GridLayoutGroup>().cellSize = new Vector2(viewportWidth, parent.parent.parent.GetComponent<GridLayoutGroup>().cellSize.y);
 
         uiManager.BtnsDic[ButtonName.BtnPrice].btnGO.GetComponent<UIElasticityEffet>().ResetState();
         uiManager.BtnsDic[ButtonName.BtnPrice].btnGO.GetComponent<UIElasticityEffet>().Close();
@@ -326,30 +326,30 @@ public class CarBase
     {
         uiManager.mainCanvas = GameObject.Find("MainCanvas");
         Transform parentBillCanvas = uiManager.mainCanvas.transform.Find("BillUI");
-        List<EvaluateInfo> dic = LoadSource.Instance.loadSourceTool_ByWWWNormal.CurrentEvaluateInfo;
-        Transform textParent = MyCarManager.Instance().CurrentCar.CarModel.transform.Find("CARItem/Billboard");
+        List<EvaluateInfo> evaluations = LoadSource.Instance.loadSourceTool_ByWWWNormal.CurrentEvaluateInfo;
+        Transform textParent = MyCarManager.Instance().CurrentCar.CarModel.Find("CARItem/Billboard");
 
-        Transform score = parentBillCanvas.transform.Find("score");
-        Transform people = parentBillCanvas.transform.Find("people");
-        Transform Mask = parentBillCanvas.transform.Find("ScrollView/Viewport/Content/mask");
+        Transform score = parentBillCanvas.Find("score");
+        Transform people = parentBillCanvas.Find("people");
+        Transform Mask = parentBillCanvas.Find("ScrollView/Viewport/Content/mask");
         // Entry 0 holds the overall score (info) and the people count (text). Later entries hold a
         // 1-based billboard slot in info (parsed as int) and the review text.
-        score.GetComponent<Text>().text = dic[0].info;
-        people.GetComponent<Text>().text = dic[0].text;
-        for (int i = 1; i < dic.Count; i++)
+        score.GetComponent<Text>().text = evaluations[0].info;
+        people.GetComponent<Text>().text = evaluations[0].text;
+        for (int i = 1; i < evaluations.Count; i++)
         {
-            int vlauePart = int.Parse(dic[i].info);
-            textParent.GetChild(vlauePart - 1).GetComponent<Text>().text = dic[i].text;
-            textParent.GetChild(vlauePart - 1).gameObject.SetActive(true);
+            int slot = int.Parse(evaluations[i].info);
+            textParent.GetChild(slot - 1).GetComponent<Text>().text = evaluations[i].text;
+            textParent.GetChild(slot - 1).gameObject.SetActive(true);
             if (textParent.GetChild(i - 1).GetComponent<Text>().text == string.Empty)
                 textParent.GetChild(i - 1).gameObject.SetActive(false);
         }
         textParent.GetComponent<BillboardEngine>().InitTransform();
         textParent.GetComponent<BillboardEngine>().SetBillboardTarget();
 
-        float f = float.Parse(score.GetComponent<Text>().text, System.Globalization.CultureInfo.InvariantCulture);
+        float scoreValue = float.Parse(score.GetComponent<Text>().text, System.Globalization.CultureInfo.InvariantCulture);
         // The score must parse as a float out of 5; 4.5 gives a fill of 0.9.
-        Mask.GetComponent<Image>().fillAmount = f / 5;
+        Mask.GetComponent<Image>().fillAmount = scoreValue / 5;
         LoadSource.Instance.loadSourceTool_ByWWWNormal.CurrentEvaluateInfo.Clear();
     }
     public void InitAdvertise()

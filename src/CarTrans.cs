@@ -35,14 +35,14 @@ public class CarTrans : MonoBehaviour {
             if (Input.touchCount == 1)
             {
                 Touch t = Input.GetTouch(0);
-                Vector2 r = t.deltaPosition;
+                Vector2 delta = t.deltaPosition;
                 if (this.name == "InCarBall")
                 {
                     // The interior ball spins the opposite way, so a drag moves the view in the
                     // same direction as the finger.
-                    this.transform.Rotate(-Vector3.down * r.x * 0.2f, Space.World);
+                    this.transform.Rotate(-Vector3.down * delta.x * 0.2f, Space.World);
                 }else{
-                	this.transform.Rotate(Vector3.down * r.x * 0.2f, Space.World);
+                	this.transform.Rotate(Vector3.down * delta.x * 0.2f, Space.World);
                 }
             }
             // With one finger the method stops here, after the rotate above.
@@ -75,10 +75,10 @@ public class CarTrans : MonoBehaviour {
             {
                 //不是incarball，就是base
                 //滑动方向
-                float a = Vector2.Dot(Input.GetTouch(0).deltaPosition.normalized, Input.GetTouch(1).deltaPosition.normalized);
-                // A positive dot product means both fingers are moving the same way, so this is a
-                // two-finger pan; a non-positive one is a pinch.
-                if (a > 0)
+                float alignment = Vector2.Dot(Input.GetTouch(0).deltaPosition.normalized, Input.GetTouch(1).deltaPosition.normalized);
+                // A positive dot product means both fingers are moving the same way, so this is alignment
+                // two-finger pan; alignment non-positive one is alignment pinch.
+                if (alignment > 0)
                 {
                     this.Move();
                 }
@@ -90,13 +90,13 @@ public class CarTrans : MonoBehaviour {
         }
     }
     //左右为空,前后为差值，包围视野之后是变化速度
-    private void Car2CameraDis(float offest, float min, float max)
+    private void Car2CameraDis(float ratio, float min, float max)
     {
         // Scales the object's position in camera space, so it slides along the line of sight; a
         // ratio of 0.8 brings it to 80% of its distance from the camera.
-        Matrix4x4 rotateMatrix = Camera.main.transform.worldToLocalMatrix;
-        Vector3 vec = rotateMatrix.MultiplyPoint(transform.position);
-        vec *= offest;
+        Matrix4x4 worldToCamera = Camera.main.transform.worldToLocalMatrix;
+        Vector3 vec = worldToCamera.MultiplyPoint(transform.position);
+        vec *= ratio;
         vec = Camera.main.transform.TransformPoint(vec);
         float dis = Vector3.Distance(Camera.main.transform.position, vec);
         // Moves that would end outside (min, max) are dropped whole, not clamped, so the object

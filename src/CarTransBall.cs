@@ -14,7 +14,6 @@ public class CarTransBall : MonoBehaviour {
     private Touch oldTouch1; //上次触摸点1(手指1)
     private Touch oldTouch2; //上次触摸点2(手指2)
     private float originalView;
-    float a;
 
 
 
@@ -40,10 +39,10 @@ public class CarTransBall : MonoBehaviour {
             if (Input.touchCount == 1)
             {
                 Touch t = Input.GetTouch(0);
-                Vector2 r = t.deltaPosition;
+                Vector2 delta = t.deltaPosition;
 
-                this.transform.Rotate(Vector3.down * r.x * 0.2f, Space.World);
-                this.transform.Rotate(Vector3.right * r.y * 0.2f, Space.World);
+                this.transform.Rotate(Vector3.down * delta.x * 0.2f, Space.World);
+                this.transform.Rotate(Vector3.right * delta.y * 0.2f, Space.World);
             }
             if (Input.touchCount < 2)
                 return;
@@ -66,10 +65,10 @@ public class CarTransBall : MonoBehaviour {
                 float offset = newDistance - oldDistance;
 
                 // 200 pixels of finger spread change the FOV by 1 degree.
-                float offset2 = offset / 200;
+                float fovStep = offset / 200;
 
                 // Writes the offset, the FOV before and the FOV after into te, one per line.
-                te.GetComponent<Text>().text = offset2 +"\n";
+                te.GetComponent<Text>().text = fovStep +"\n";
 
                 float currentview = carobj.GetComponent<Camera>().fieldOfView;
                 te.GetComponent<Text>().text += currentview + "\n";
@@ -78,9 +77,9 @@ public class CarTransBall : MonoBehaviour {
 
                 // A step that would leave the band snaps to its edge; e.g. start 60, current 69.5,
                 // step +1 gives 70.
-                if (Mathf.Abs(originalView - (currentview + offset2)) > 10)
+                if (Mathf.Abs(originalView - (currentview + fovStep)) > 10)
                 {
-                    if (offset2>0)
+                    if (fovStep>0)
                     {
                         currentview = originalView + 10;
                     }
@@ -93,7 +92,7 @@ public class CarTransBall : MonoBehaviour {
                 {
                     // A spread (positive offset) raises the FOV here, the opposite direction from
                     // CarTrans.
-                    currentview += offset2;
+                    currentview += fovStep;
                 }
 
                 te.GetComponent<Text>().text += currentview + "\n";

@@ -127,7 +127,7 @@ public class ChangeCar : MonoBehaviour {
 	{
         int carCount = 0;
         GetComponent<UnityEngine.UI.GridLayoutGroup>().enabled = true;
-		Transform template, tempCar;
+		Transform template, carButton;
 		template = transform.GetChild(0).GetChild(0).GetChild(0);
 		// Keeps child 0 as the template and clears every previously built entry.
 		for (int i = 1;i < template.childCount;i++){
@@ -137,20 +137,19 @@ public class ChangeCar : MonoBehaviour {
 		template = template.GetChild(0);
         foreach (var pair in MyCarManager.Instance().CarDic)
         {
-            tempCar = GameObject.Instantiate(template);
-            tempCar.SetParent(transform.GetChild(0).GetChild(0).GetChild(0));
-            tempCar.name = pair.Value.CarId;
+            carButton = GameObject.Instantiate(template);
+            carButton.SetParent(transform.GetChild(0).GetChild(0).GetChild(0));
+            carButton.name = pair.Value.CarId;
             
             // Only the car matching CAR_ID starts out highlighted.
-            bool bol = tempCar.name == GlobalControl.CAR_ID ? true : false;
-            tempCar.Find("Select").gameObject.SetActive(bol);
+            carButton.Find("Select").gameObject.SetActive(carButton.name == GlobalControl.CAR_ID);
             //名称
-            if(tempCar.Find("CarInfo") != null){
-                tempCar.Find("CarInfo").GetComponent<Text>().text = pair.Value.CarKind;
+            if(carButton.Find("CarInfo") != null){
+                carButton.Find("CarInfo").GetComponent<Text>().text = pair.Value.CarKind;
             }
             //信息
-			tempCar.Find("Select/Info/Text").GetComponent<Text>().text = pair.Value.CarKind;
-			tempCar.localScale = Vector3.one;
+			carButton.Find("Select/Info/Text").GetComponent<Text>().text = pair.Value.CarKind;
+			carButton.localScale = Vector3.one;
             carCount++;
 		}
 		//调整

@@ -58,9 +58,9 @@ public class DriveCar : MonoBehaviour {
         TachometerPointer(currentTime);
 
         // Scales velocity so the speed reached at maxSpeedTime reads as maxSpeed_displayedData.
-        string speed = Tool.Instance().LimitFloatDigit(3, 0, currentVelocity / this.speed.Evaluate(maxSpeedTime) * maxSpeed_displayedData);
-        transform.Find("MessagePanel/Speed").GetComponent<Text>().text = speed;
-        transform.Find("InstrumentPanel/Speed").GetComponent<Text>().text = speed;
+        string speedText = Tool.Instance().LimitFloatDigit(3, 0, currentVelocity / speed.Evaluate(maxSpeedTime) * maxSpeed_displayedData);
+        transform.Find("MessagePanel/Speed").GetComponent<Text>().text = speedText;
+        transform.Find("InstrumentPanel/Speed").GetComponent<Text>().text = speedText;
         if (accelerateOrDecelerate == 1)
         {
             // The time readout shows only while breakPointMoveRatio is positive.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The speed, endurance and braking tests. IsRunning is 0 when stopped, 1 while braking and 2
+/// The speed, endurance and braking tests. RunState is 0 when stopped, 1 while braking and 2
 /// while driving forward. Update drives DriveCar's read-outs from DriveCar's curves: the car speeds
 /// up along the speed curve to top speed, then runs on evenly with the time held at maxSpeedTime;
 /// braking slows it down to a stop over the brake-distance curve's length, the time going on past
@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class DriveComponent : BaseComponent
 {
-    public int IsRunning = 0;
+    public int RunState = 0;
     private DriveCar driveCar;
     private CalibrationCar calibrationCar;
     private float currentTime;
@@ -40,7 +40,7 @@ public class DriveComponent : BaseComponent
         ModelComponent model = owner.GetComponent<ModelComponent>();
         if (accelerateOrDecelerate == 1)
         {
-            IsRunning = 2;
+            RunState = 2;
             currentTime = 0;
             model.Road.gameObject.SetActive(true);
             driveCar.transform.localScale = Vector3.one;
@@ -53,7 +53,7 @@ public class DriveComponent : BaseComponent
         }
         else if (accelerateOrDecelerate == -1)
         {
-            IsRunning = 1;
+            RunState = 1;
             brakeTime = 0;
             brakeVelocity = Velocity();
             driveCar.SetBreakUIActive(true);
@@ -63,7 +63,7 @@ public class DriveComponent : BaseComponent
 
     public void StopDriveCar()
     {
-        IsRunning = 0;
+        RunState = 0;
         owner.GetComponent<ModelComponent>().Road.gameObject.SetActive(false);
         driveCar.SetBreakUIActive(false);
         driveCar.transform.localScale = Vector3.zero;
@@ -79,12 +79,12 @@ public class DriveComponent : BaseComponent
             homePending = false;
             calibrationCar.MoveCar(false);
         }
-        if (IsRunning == 2)
+        if (RunState == 2)
         {
             currentTime = Mathf.Min(currentTime + Time.deltaTime, driveCar.maxSpeedTime);
             driveCar.RefreshData(currentTime < driveCar.maxSpeedTime ? 1 : 0, currentTime, Velocity());
         }
-        else if (IsRunning == 1)
+        else if (RunState == 1)
         {
             float brakeLength = driveCar.brakeDis.keys[driveCar.brakeDis.keys.Length - 1].time;
             brakeTime = Mathf.Min(brakeTime + Time.deltaTime, brakeLength);
@@ -92,12 +92,12 @@ public class DriveComponent : BaseComponent
             driveCar.RefreshData(-1, driveCar.maxSpeedTime + brakeTime, velocity);
             if (brakeTime >= brakeLength)
             {
-                IsRunning = 0;
+                RunState = 0;
                 AudioManager.Instance().StopSingleAudio();
                 return;
             }
         }
-        if (IsRunning != 0 && !AudioManager.Instance().CurrentClipIsPlaying())
+        if (RunState != 0 && !AudioManager.Instance().CurrentClipIsPlaying())
         {
             AudioManager.Instance().PlaySingleAudio(AudioName.CarEngine, true);
         }

@@ -22,7 +22,7 @@ public class DriveTests
     {
         OpenTestMenu();
         Run.Do("click " + Test + "btnSecondAccelerateSpeedTest", "wait 2");
-        Assert.Equal(2, Drive().IsRunning);
+        Assert.Equal(2, Drive().RunState);
         Assert.True(Run.Shown(Car + "Road"));
         Assert.True(Ui.Open("MainCanvas/TestPanel"));
         int early = int.Parse(Run.Text("MainCanvas/TestPanel/MessagePanel/Speed"));
@@ -36,17 +36,17 @@ public class DriveTests
 
         Run.Do("wait 8");
         Assert.Equal("100", Run.Text("MainCanvas/TestPanel/MessagePanel/Speed"));
-        Assert.Equal(2, Drive().IsRunning);
+        Assert.Equal(2, Drive().RunState);
         Transform pointer = Run.Find("MainCanvas/TestPanel/InstrumentPanel/Pointer").transform;
         Assert.Equal(240f, pointer.localEulerAngles.z, 1);
 
         Run.Do("click " + Test + "btnSecondDecelerateSpeedTest", "wait 1");
-        Assert.Equal(1, Drive().IsRunning);
+        Assert.Equal(1, Drive().RunState);
         Assert.True(Run.Shown(Car + "Road/BrakePoint"));
         Assert.True(Ui.Logged("accelerate_test", "0"));
         Assert.True(Ui.Logged("decelerate_test", "1"));
         Run.Do("wait 3");
-        Assert.Equal(0, Drive().IsRunning);
+        Assert.Equal(0, Drive().RunState);
         Assert.Equal("0", Run.Text("MainCanvas/TestPanel/MessagePanel/Speed"));
         Assert.Equal("38.5m", Run.Text("MainCanvas/TestPanel/MessagePanel/Dis"));
         // The tachometer pointer falls back with the speed.
@@ -65,13 +65,13 @@ public class DriveTests
     {
         OpenTestMenu();
         Run.Do("click " + Test + "btnSecondEnduranceMileage", "wait 1");
-        Assert.Equal(2, Drive().IsRunning);
+        Assert.Equal(2, Drive().RunState);
         Assert.True(Ui.Logged("mileage_test", "1"));
         Run.Do("click " + Test + "btnSecondEnduranceMileage", "wait 1");
-        Assert.Equal(2, Drive().IsRunning);
+        Assert.Equal(2, Drive().RunState);
 
         Run.Do("click " + Test + "btnSecondWindTunnelTest", "wait 1");
-        Assert.Equal(0, Drive().IsRunning);
+        Assert.Equal(0, Drive().RunState);
         Assert.True(Ui.Logged("mileage_test", "0"));
         Assert.True(Run.Shown(Car + "WindTunnel"));
     }
@@ -81,7 +81,7 @@ public class DriveTests
     {
         OpenTestMenu();
         Run.Do("click " + Test + "btnSecondEnduranceMileage", "wait 1", "click " + Test + "btnSecondAccelerateSpeedTest", "wait 1");
-        Assert.Equal(2, Drive().IsRunning);
+        Assert.Equal(2, Drive().RunState);
         Run.Do("click " + Ui.Menu + "btnTest", "wait 3");
         Assert.Equal(Vector3.zero, Run.Find("1001Prefab/base").transform.localPosition);
     }
@@ -100,7 +100,7 @@ public class DriveTests
         Run.Do("click " + Test + "btnSecondAccelerateSpeedTest", "wait 1");
         Assert.False(Run.Shown(Car + "WindTunnel"));
         Assert.True(Ui.Logged("wind_tunnel_test", "0"));
-        Assert.Equal(2, Drive().IsRunning);
+        Assert.Equal(2, Drive().RunState);
         Assert.False(Ui.Selected(Test + "btnSecondWindTunnelTest"));
         Assert.True(Ui.Selected(Test + "btnSecondAccelerateSpeedTest"));
     }
@@ -110,7 +110,7 @@ public class DriveTests
     {
         OpenTestMenu();
         Run.Do("click " + Test + "btnSecondDecelerateSpeedTest", "wait 1");
-        Assert.Equal(0, Drive().IsRunning);
+        Assert.Equal(0, Drive().RunState);
         Assert.False(Ui.Selected(Test + "btnSecondDecelerateSpeedTest"));
         Assert.False(Ui.Logged("decelerate_test", "1"));
     }
@@ -122,7 +122,7 @@ public class DriveTests
         Run.Do("click " + Test + "btnSecondAccelerateSpeedTest", "wait 1");
         string speed = Run.Text("MainCanvas/TestPanel/MessagePanel/Speed");
         Run.Do("click " + Test + "btnSecondAccelerateSpeedTest", "wait 1");
-        Assert.Equal(2, Drive().IsRunning);
+        Assert.Equal(2, Drive().RunState);
         Assert.True(Ui.Selected(Test + "btnSecondAccelerateSpeedTest"));
         Assert.True(int.Parse(Run.Text("MainCanvas/TestPanel/MessagePanel/Speed")) > int.Parse(speed));
     }
