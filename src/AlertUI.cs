@@ -30,7 +30,7 @@ public class AlertUI : MonoBehaviour
 
             return;
         }
-        Instance = this.gameObject.GetComponent<AlertUI>();
+        Instance = this;
         EventTriggerListener.Get(btnQuit.gameObject).onClick = btnmethod;
         EventTriggerListener.Get(btnRetry.gameObject).onClick = btnmethod;
         // The alert starts hidden and only appears once SetAlert is called.

@@ -11,8 +11,6 @@ public class Billboard : MonoBehaviour
 
 
 
-    private Vector3 tempV3;
-
     private bool showBillboard = true;
 
     void Awake()
@@ -56,7 +54,7 @@ public class Billboard : MonoBehaviour
         GameObject tempItem;
         for (int i = 0; i < count; i++)
         {
-            tempItem = Instantiate(itemObject) as GameObject;
+            tempItem = Instantiate(itemObject);
             billboardItems[i] = tempItem.GetComponent<BillboardItem>();
             billboardItems[i].text = targetTfs[i].gameObject.GetComponent<Text>().text;
             billboardItems[i].SetParent(cacheTransform);
@@ -70,8 +68,7 @@ public class Billboard : MonoBehaviour
         {
             for (int i = 0; i < count; i++)
             {
-                tempV3 = targetTfs[i].position;
-                billboardItems[i].SetPosition(tempV3);
+                billboardItems[i].SetPosition(targetTfs[i].position);
             }
         }
 

@@ -23,7 +23,7 @@ public class BtnModifyBase : BtnBase
     }
 
     /// <summary>
-    /// Must be called before IsCovered. A headValue of 0 turns IsCovered into a no-op.
+    /// Must be called before ScrollIntoView. A headValue of 0 turns ScrollIntoView into a no-op.
     /// </summary>
     public void SetData(float headValue, int maxCount)
     {
@@ -48,7 +48,7 @@ public class BtnModifyBase : BtnBase
     /// division, so 5 gives 2) are checked against the left edge at headValue. The rest are checked
     /// against the right edge at -headValue. Nothing moves if the item is already in view.
     /// </summary>
-    public void IsCovered(int index)
+    public void ScrollIntoView(int index)
     {
         if (headValue == 0)
         {
@@ -110,8 +110,7 @@ public class BtnModifyBase : BtnBase
         moveDis = Mathf.Abs(targetPosX - grid.localPosition.x);//移动距离
         while (moveDis > 10)
         {
-            float posX = 0;
-            posX = Mathf.Lerp(grid.localPosition.x, targetPosX, 0.1f);
+            float posX = Mathf.Lerp(grid.localPosition.x, targetPosX, 0.1f);
             grid.localPosition = new Vector3(posX, grid.localPosition.y, grid.localPosition.z);
 
             moveDis = Mathf.Abs(targetPosX - posX);//移动距离

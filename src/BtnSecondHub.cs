@@ -24,9 +24,9 @@ public class BtnSecondHub : BtnModifyBase
             uiManager.CurrentSecondButton = go;
             // Every remould item label is reset before the arrow hint is shown once for this
             // button.
-            foreach(RemouldItemButton remouldlogo in RemouldMenu.list)
+            foreach(RemouldItemButton item in RemouldMenu.list)
             {
-                remouldlogo.GetComponent<RemouldItemButton>().ShowDefaultItemName();
+                item.ShowDefaultItemName();
             }
             uiManager.car.GetComponent<ModifyDataComponent>().ArrowShowOnce(go.name);
         }

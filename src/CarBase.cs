@@ -405,7 +405,7 @@ public class CarBase
         GameObject.Destroy(this.GetComponent<ModelComponent>().InCarBall.gameObject);
         uiManager.windowColor.GetComponent<LogOfButton>().ResetColor();
         Transform parent;
-        foreach (ModifyData modifyData in this.GetComponent<ModifyDataComponent>().dataDic)
+        foreach (ModifyData modifyData in this.GetComponent<ModifyDataComponent>().dataList)
         {
             parent = modifyData.window.GetChild(0).GetChild(0).GetChild(0);
             // Starting at 1 keeps child 0, the template, so the next car can clone it again.

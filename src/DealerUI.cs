@@ -19,8 +19,8 @@ public class DealerUI : FormUI
 
         base.Init();
 
-        EventTriggerListener.Get(call).onClick = CallBack;
-        EventTriggerListener.Get(cancle).onClick = CancleCallBack;
+        EventTriggerListener.Get(call).onClick = CallOnClick;
+        EventTriggerListener.Get(cancle).onClick = CancelOnClick;
 
     }
 
@@ -39,7 +39,7 @@ public class DealerUI : FormUI
 
     }
 
-    private void CallBack(GameObject go)
+    private void CallOnClick(GameObject go)
     {
         Debug.Log(GetComponentInChildren<DropdownAgency>().currentAgency);
 
@@ -53,13 +53,13 @@ public class DealerUI : FormUI
             }));
             return;
         }
-        string call = GetComponentInChildren<DropdownAgency>().currentAgency.call;
-        if (string.IsNullOrEmpty(call))
+        string phone = GetComponentInChildren<DropdownAgency>().currentAgency.call;
+        if (string.IsNullOrEmpty(phone))
         {
             HintManager.Instance.Show(new HintMode(string.Empty,null));
             return;
         }
-        Application.OpenURL("tel://" + call);
+        Application.OpenURL("tel://" + phone);
 
         //隐藏窗体弹窗
         tishi.SetActive(false);
@@ -70,7 +70,7 @@ public class DealerUI : FormUI
     }
 
 
-    private void CancleCallBack(GameObject go)
+    private void CancelOnClick(GameObject go)
     {
         tishi.SetActive(false);
     }

@@ -302,7 +302,7 @@ public class FormUI : MonoBehaviour
     protected virtual void Fill4S(JsonToObj jto)
     {
 
-        SSSSInfo[] sssslist = jto.JsonTo4S();
+        SSSSInfo[] dealers = jto.JsonTo4S();
 
         dealerDropdown.ClearOptions();
         // The placeholder is added first so dealer i sits at option i + 1, matching
@@ -310,7 +310,7 @@ public class FormUI : MonoBehaviour
         dealerDropdown.options.Add(new Dropdown.OptionData("请选择经销商"));
   
 
-        if (sssslist == null || sssslist.Length == 0)
+        if (dealers == null || dealers.Length == 0)
         {
             HintManager.Instance.Show(new HintMode(GlobalControl.DocumentDic["Coming"].Content, null));
             // With no dealers the dropdown shows only the "Coming" text, which fails the dealer
@@ -319,14 +319,14 @@ public class FormUI : MonoBehaviour
             return;
         }
 
-        for (int i = 0; i < sssslist.Length; i++)
+        for (int i = 0; i < dealers.Length; i++)
         {
-            dealerDropdown.options.Add(new Dropdown.OptionData(sssslist[i].company));
+            dealerDropdown.options.Add(new Dropdown.OptionData(dealers[i].company));
         }
 
         // The dealer array is handed over because DropdownAgency resolves options through
         // allAgency.
-        GetComponentInChildren<DropdownAgency>().allAgency = sssslist;
+        GetComponentInChildren<DropdownAgency>().allAgency = dealers;
         dealerDropdown.value = 0;
         dealerDropdown.RefreshShownValue();
     }

@@ -10,7 +10,7 @@ using UnityEngine.Video;
 public class HotPoint : MonoBehaviour
 {
     private HotPimgCanvas HotPointImgCanvas;
-    private HotPointInfo table;
+    private HotPointInfo hotPointInfo;
     public static List<GameObject> pointlist = new List<GameObject>();
     private Image hotPointIcon;
     private float waitTime = 1.5f;
@@ -18,7 +18,7 @@ public class HotPoint : MonoBehaviour
     /// <summary>
     /// Starting phase of the pulse, in radians.
     /// </summary>
-    private float angle = 0.1f;
+    private float pulsePhase = 0.1f;
 
 
     public static bool isHotPointOn = false;
@@ -28,21 +28,21 @@ public class HotPoint : MonoBehaviour
         transform.localEulerAngles = new Vector3(transform.localEulerAngles.x * -1, transform.localEulerAngles.y + 180, transform.localEulerAngles.z);
 
         //根据玩家距离按钮物体的距离控制热点的显示
-        Vector3 bpos = new Vector3(transform.position.x, followObj.transform.position.y, transform.position.z);
+        Vector3 pointPos = new Vector3(transform.position.x, followObj.position.y, transform.position.z);
         // Both points are flattened to the car's height, so camera elevation does not affect the
         // angle.
-        Vector3 cpos = new Vector3(Camera.main.transform.position.x, followObj.transform.position.y, Camera.main.transform.position.z);
+        Vector3 cameraPos = new Vector3(Camera.main.transform.position.x, followObj.position.y, Camera.main.transform.position.z);
 
-        float angleAtoC = Vector3.Angle(cpos - followObj.position, bpos - followObj.position);
+        float cameraAngle = Vector3.Angle(cameraPos - followObj.position, pointPos - followObj.position);
 
         // Fade is driven by the bearing of the camera around the car seen from the car's centre.
         // Up to 90° it is fully shown; at 112.5° it is scale 0.5; past 135° it is hidden.
-        if (angleAtoC > 90f && angleAtoC < 135f)
+        if (cameraAngle > 90f && cameraAngle < 135f)
         {
-            gameObject.GetComponent<Image>().color = new Color(1f, 1f, 1f, (135f - angleAtoC) / 45f);
-            transform.localScale = Vector3.one * ((135f - angleAtoC) / 45f);
+            gameObject.GetComponent<Image>().color = new Color(1f, 1f, 1f, (135f - cameraAngle) / 45f);
+            transform.localScale = Vector3.one * ((135f - cameraAngle) / 45f);
         }
-        else if (angleAtoC > 135f)
+        else if (cameraAngle > 135f)
         {
             gameObject.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
             transform.localScale = Vector3.zero;
@@ -76,11 +76,11 @@ public class HotPoint : MonoBehaviour
 
         // Looked up once by this GameObject's name, so the name must be a key in the current car's
         // HotPointDic.
-        if (table == null)
-            table = MyCarManager.Instance().CurrentCar.HotPointDic[name];
+        if (hotPointInfo == null)
+            hotPointInfo = MyCarManager.Instance().CurrentCar.HotPointDic[name];
         // Appearance points go into the shared static list and start hidden. This class only adds
         // to that list.
-        if (table.part == "Appearance")
+        if (hotPointInfo.part == "Appearance")
         {
             pointlist.Add(this.gameObject);
             this.gameObject.SetActive(false);
@@ -99,24 +99,24 @@ public class HotPoint : MonoBehaviour
     private IEnumerator Click()
     {
         BackToApp.Instance.BackBtnHideShow(false);
-        if (table.part != "Appearance")
+        if (hotPointInfo.part != "Appearance")
             FindObjectOfType<SwitchSeatsInAndOut>().btn_out.SetActive(false);
 
-        GetHotPointImgCanvas();
+        CreateHotPointImgCanvas();
         waitTime = 0;
-        if (table.sourceType.Contains("movie"))
+        if (hotPointInfo.sourceType.Contains("movie"))
         {
-            HotPointImgCanvas.loding.gameObject.SetActive(true);
+            HotPointImgCanvas.loding.SetActive(true);
             HotPointImgCanvas.btnCloseMovie.GetComponent<Image>().enabled = true;
             yield return new WaitForSeconds(1.5f);
             waitTime = 1.5f;
             ReadMovie();
         }
-        else if (table.sourceType.Contains("pic"))
+        else if (hotPointInfo.sourceType.Contains("pic"))
         {
-            HotPointImgCanvas.loding.gameObject.SetActive(true);
+            HotPointImgCanvas.loding.SetActive(true);
 
-            StartCoroutine(ReadTexture(table.localPath + "/" + table.name));
+            StartCoroutine(ReadTexture(hotPointInfo.localPath + "/" + hotPointInfo.name));
 
             HotPointImgCanvas.btnCloseImage.GetComponent<Image>().enabled = true;
             yield return new WaitForSeconds(1.5f);
@@ -137,19 +137,18 @@ public class HotPoint : MonoBehaviour
         }
         if (HotPointImgCanvas == null)
             yield break;
-        Texture2D tex = www.texture;
-        HotPointImgCanvas.OpenPictureUI(tex, table.carTitle, table.hotPointTitle, table.content);
-        HotPointImgCanvas.GetComponent<HotPimgCanvas>().StartWatchHotPoint(table);
+        HotPointImgCanvas.OpenPictureUI(www.texture, hotPointInfo.carTitle, hotPointInfo.hotPointTitle, hotPointInfo.content);
+        HotPointImgCanvas.StartWatchHotPoint(hotPointInfo);
 
     }
 
 
     private void OpenHotPoint()
     {
-        GetHotPointImgCanvas();
-        HotPointImgCanvas.OpenTextUI(table.hotPointTitle, table.content, gameObject);
+        CreateHotPointImgCanvas();
+        HotPointImgCanvas.OpenTextUI(hotPointInfo.hotPointTitle, hotPointInfo.content, gameObject);
 
-        HotPointImgCanvas.GetComponent<HotPimgCanvas>().StartWatchHotPoint(table);
+        HotPointImgCanvas.StartWatchHotPoint(hotPointInfo);
 
     }
     /// <summary>
@@ -159,11 +158,11 @@ public class HotPoint : MonoBehaviour
     {
 
         if (HotPointImgCanvas == null) return;
-        string mpUrl = table.sourceURL;
+        string mpUrl = hotPointInfo.sourceURL;
         Debug.Log(mpUrl);
         HotPointImgCanvas.imgWindow.gameObject.SetActive(false);
         HotPointImgCanvas.rawImageWindow.enabled = true;
-        VideoPlayer player = HotPointImgCanvas.GetComponent<HotPimgCanvas>().rawImageWindow.GetComponent<VideoPlayer>();
+        VideoPlayer player = HotPointImgCanvas.rawImageWindow.GetComponent<VideoPlayer>();
 
         player.source = VideoSource.Url;
         player.url = mpUrl;
@@ -172,14 +171,14 @@ public class HotPoint : MonoBehaviour
         player.prepareCompleted += Prepared;
         player.Prepare();
 
-        HotPointImgCanvas.GetComponent<HotPimgCanvas>().StartWatchHotPoint(table);
+        HotPointImgCanvas.StartWatchHotPoint(hotPointInfo);
     }
 
     /// <summary>
     /// Each call instantiates a new panel and replaces the reference. Earlier panels are not
     /// destroyed here.
     /// </summary>
-    void GetHotPointImgCanvas()
+    void CreateHotPointImgCanvas()
     {
         HotPointImgCanvas = Instantiate(UImanager.Instance().carPrefab.GetComponent<AllResources>().imgCanvas).GetComponent<HotPimgCanvas>();
     }
@@ -192,7 +191,7 @@ public class HotPoint : MonoBehaviour
             player.Pause();
             HotPointImgCanvas.btnStartMovie.SetActive(true);
         };
-        EventTriggerListener.Get(HotPointImgCanvas.btnStartMovie).onClick = delegate (GameObject a)
+        EventTriggerListener.Get(HotPointImgCanvas.btnStartMovie).onClick = delegate (GameObject go)
         {
             HotPointImgCanvas.btnStartMovie.SetActive(false);
             player.Play();
@@ -202,11 +201,11 @@ public class HotPoint : MonoBehaviour
     {
 
         var color = hotPointIcon.color;
-        // Pulse alpha runs from 0.1 to 1.1, scaled by the fade that Update set. At speed 1, angle
-        // grows one radian per second, so one pulse lasts about 3.14 s.
-        color.a *= (Mathf.Abs(Mathf.Sin(angle))) + 0.1f;
+        // Pulse alpha runs from 0.1 to 1.1, scaled by the fade that Update set. At speed 1,
+        // pulsePhase grows one radian per second, so one pulse lasts about 3.14 s.
+        color.a *= (Mathf.Abs(Mathf.Sin(pulsePhase))) + 0.1f;
         hotPointIcon.color = color;
-        angle += Time.deltaTime * speed;
+        pulsePhase += Time.deltaTime * speed;
     }
 
 }

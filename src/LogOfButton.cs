@@ -13,7 +13,7 @@ public class LogOfButton:MonoBehaviour  {
     Material my_ShareMaterial;
     Material targetmat;
     Material my_topMaterial;
-    Material cartop;
+    Material targetTopMat;
     Transform currentSelect;
 
     public virtual void Init()
@@ -34,7 +34,7 @@ public class LogOfButton:MonoBehaviour  {
             EventManager.Instance().AddListener<ColorEvent>("ColorEvent", ChangeTopColor);
 
         }
-        ChangeColor_Car1();
+        ApplyDefaultColor();
         Transform imgChildTf = UImanager.Instance().windowColor.transform.GetChild(0).GetChild(0).GetChild(0);
         foreach (Transform child in imgChildTf)
         {
@@ -71,12 +71,12 @@ public class LogOfButton:MonoBehaviour  {
         }
         if (UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops.Length > 0)
         {
-            // cartop is set before the event fires, because ChangeTopColor copies from it.
+            // targetTopMat is set before the event fires, because ChangeTopColor copies from it.
             for (int i = 0; i < UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops.Length; i++)
             {
                 if (go.name == UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops[i].name)
                 {
-                    cartop = UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops[i];
+                    targetTopMat = UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops[i];
                 }
             }
 
@@ -85,7 +85,7 @@ public class LogOfButton:MonoBehaviour  {
 
         StartCoroutine(ChangeColor_Car());
 
-        ((BtnModifyBase)UImanager.Instance().BtnsDic[ButtonName.BtnColor]).IsCovered(go.transform.GetSiblingIndex());
+        ((BtnModifyBase)UImanager.Instance().BtnsDic[ButtonName.BtnColor]).ScrollIntoView(go.transform.GetSiblingIndex());
 
         BackstageInteraction.Instance().ModifyColor(go.name);
     }
@@ -153,13 +153,13 @@ public class LogOfButton:MonoBehaviour  {
     /// Applies the first swatch as the default. The loop indexes material[i] per swatch, so
     /// material needs at least as many entries as there are swatches.
     /// </summary>
-    private void ChangeColor_Car1()
+    private void ApplyDefaultColor()
     {
-        Transform tiptop = transform.GetChild(0).GetChild(0).GetChild(0);
+        Transform swatchGrid = transform.GetChild(0).GetChild(0).GetChild(0);
 
-        for (int i = 0; i < tiptop.childCount; i++)
+        for (int i = 0; i < swatchGrid.childCount; i++)
         {
-            if (tiptop.GetChild(0).name == UImanager.Instance().carPrefab.GetComponent<AllResources>().material[i].name)
+            if (swatchGrid.GetChild(0).name == UImanager.Instance().carPrefab.GetComponent<AllResources>().material[i].name)
             {
                 targetmat = UImanager.Instance().carPrefab.GetComponent<AllResources>().material[i];
             }
@@ -172,16 +172,16 @@ public class LogOfButton:MonoBehaviour  {
         {
             string mName = UImanager.Instance().windowColor.transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).name;
 
-            for (int i = 0; i < tiptop.childCount; i++)
+            for (int i = 0; i < swatchGrid.childCount; i++)
             {
-                if (tiptop.GetChild(0).name == UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops[i].name)
+                if (swatchGrid.GetChild(0).name == UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops[i].name)
                 {
-                    cartop = UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops[i];
+                    targetTopMat = UImanager.Instance().carPrefab.GetComponent<AllResources>().cartops[i];
 
                 }
             }
 
-            // As in ClickMethod, cartop is set before the event fires.
+            // As in ClickMethod, targetTopMat is set before the event fires.
             EventManager.Instance().TriggerListener<ColorEvent>("ColorEvent", new ColorEvent(mName));
         }
 
@@ -200,7 +200,7 @@ public class LogOfButton:MonoBehaviour  {
 
         string colorName = (e as ColorEvent).ColorName;
 
-        my_topMaterial.CopyPropertiesFromMaterial(cartop);
+        my_topMaterial.CopyPropertiesFromMaterial(targetTopMat);
 
     }
     public void ResetColor()
@@ -214,7 +214,7 @@ public class LogOfButton:MonoBehaviour  {
     /// </summary>
     void OnDestroy()
     {
-        ChangeColor_Car1();
+        ApplyDefaultColor();
         EventManager.Instance().RemoveListener<ColorEvent>("ColorEvent", ChangeTopColor);
     }
 }

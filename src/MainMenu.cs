@@ -237,13 +237,13 @@ public class MainMenu : MonoBehaviour {
         uiManager.CurrentButton = uiManager.BtnsDic[ButtonName.BtnRecover].btnGO;
         // Select is hidden first so that IconActive selects Recover instead of toggling it off.
         uiManager.BtnsDic[ButtonName.BtnRecover].btnGO.transform.Find("Select").gameObject.SetActive(false);
-        bool a = InterfaceClose(uiManager.BtnsDic[ButtonName.BtnRecover].btnGO);
-        if (a)
+        bool isStop = InterfaceClose(uiManager.BtnsDic[ButtonName.BtnRecover].btnGO);
+        if (isStop)
         {
             return;
         }
-        a = MenuClose(uiManager.BtnsDic[ButtonName.BtnRecover].btnGO);
-        if (a)
+        isStop = MenuClose(uiManager.BtnsDic[ButtonName.BtnRecover].btnGO);
+        if (isStop)
         {
             return;
         }

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public class ModifyDataComponent : BaseComponent
 {
-    public List<ModifyData> dataDic;
+    public List<ModifyData> dataList;
     private List<string> arrowShown = new List<string>();
 
     public ModifyDataComponent()
@@ -24,9 +24,9 @@ public class ModifyDataComponent : BaseComponent
         base.InitComponent();
         UImanager uiManager = owner.uiManager;
         MainMenu mainMenu = uiManager.mainMenu.GetComponent<MainMenu>();
-        dataDic = new List<ModifyData>();
-        dataDic.Add(new ModifyData(ButtonName.BtnColor, uiManager.windowColor.transform));
-        dataDic.Add(new ModifyData(ButtonName.BtnHub, uiManager.windowHub.transform));
+        dataList = new List<ModifyData>();
+        dataList.Add(new ModifyData(ButtonName.BtnColor, uiManager.windowColor.transform));
+        dataList.Add(new ModifyData(ButtonName.BtnHub, uiManager.windowHub.transform));
 
         Material[] materials = uiManager.carPrefab.GetComponent<AllResources>().material;
         List<string> names = new List<string>();
@@ -34,10 +34,10 @@ public class ModifyDataComponent : BaseComponent
         {
             names.Add(material.name);
         }
-        FillGrid(dataDic[0], names);
+        FillGrid(dataList[0], names);
         for (int i = 0; i < materials.Length; i++)
         {
-            dataDic[0].window.GetChild(0).GetChild(0).GetChild(0).GetChild(i).Find("Icon").GetComponent<Image>().color = materials[i].color;
+            dataList[0].window.GetChild(0).GetChild(0).GetChild(0).GetChild(i).Find("Icon").GetComponent<Image>().color = materials[i].color;
         }
 
         names = new List<string>();
@@ -46,10 +46,10 @@ public class ModifyDataComponent : BaseComponent
         {
             names.Add("Wheels_" + i);
         }
-        FillGrid(dataDic[1], names);
+        FillGrid(dataList[1], names);
 
         Transform template = uiManager.modifyMenu.transform.GetChild(0);
-        foreach (ModifyData data in dataDic)
+        foreach (ModifyData data in dataList)
         {
             GameObject btn = GameObject.Instantiate(template.gameObject, uiManager.modifyMenu.transform);
             btn.name = data.name;
@@ -69,7 +69,7 @@ public class ModifyDataComponent : BaseComponent
 
     /// <summary>
     /// One entry per name in the window's grid, each named and labelled after it; the grid starts
-    /// at its first entry, and BtnModifyBase.IsCovered scrolls it within the viewport.
+    /// at its first entry, and BtnModifyBase.ScrollIntoView scrolls it within the viewport.
     /// </summary>
     private void FillGrid(ModifyData data, List<string> names)
     {
@@ -101,7 +101,7 @@ public class ModifyDataComponent : BaseComponent
             return;
         }
         arrowShown.Add(btnName);
-        foreach (ModifyData data in dataDic)
+        foreach (ModifyData data in dataList)
         {
             if (data.name == btnName)
             {

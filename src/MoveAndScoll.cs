@@ -4,7 +4,7 @@ public class MoveAndScoll : MonoBehaviour {
 
 	public GameObject obj;
 
-	Vector3 touchposition;
+	Vector3 touchDelta;
 
 	// Update is called once per frame
 	void Update () {
@@ -12,12 +12,12 @@ public class MoveAndScoll : MonoBehaviour {
 		{
 			if (Input.GetTouch(0).phase == TouchPhase.Moved)
 			{
-				touchposition = Input.GetTouch(0).deltaPosition;
+				touchDelta = Input.GetTouch(0).deltaPosition;
 
 
 				// Two-finger pan uses the first finger's frame delta at 0.001 units per pixel,
 				// with x inverted in obj's local space.
-				obj.transform.Translate(touchposition.x * -0.001f, touchposition.y * 0.001f, 0);
+				obj.transform.Translate(touchDelta.x * -0.001f, touchDelta.y * 0.001f, 0);
 				Debug.Log(obj.transform.position);
 
 				Debug.Log(Vector3.Distance(Camera.main.transform.position, obj.transform.position));

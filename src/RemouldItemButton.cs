@@ -40,7 +40,7 @@ public class RemouldItemButton : MonoBehaviour {
         // OpenSign walks this shared list to show one selection marker, so calling Init twice adds
         // a duplicate entry.
         RemouldMenu.list.Add(this);
-        EventTriggerListenerForClick.Get(gameObject).onClick = new EventTriggerListenerForClick.ClickDelegate(OnClick);
+        EventTriggerListenerForClick.Get(gameObject).onClick = OnClick;
         currentSelect = transform;
     }
 
@@ -72,7 +72,7 @@ public class RemouldItemButton : MonoBehaviour {
         StartCoroutine("ModifyNameActiveForSecond");
         ChangeRemould();
         SoundManager.instance.PlayChangeWheel();
-        (UImanager.Instance().BtnsDic[ButtonName.BtnHub] as BtnModifyBase).IsCovered(go.transform.GetSiblingIndex());
+        (UImanager.Instance().BtnsDic[ButtonName.BtnHub] as BtnModifyBase).ScrollIntoView(go.transform.GetSiblingIndex());
         BackstageInteraction.Instance().ModifyHub(go.name);
     }
 

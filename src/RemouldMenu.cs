@@ -25,8 +25,8 @@ public class RemouldMenu : MonoBehaviour {
         // InitListImg looks up one child per loaded texture, so this count must be at least the
         // number of textures in Remould/Window.
         InitListChild(3, ERemouldType.Window);
-        Texture2D[] wheelTexture = Resources.LoadAll<Texture2D>("Remould/Window");
-        InitListImg(wheelTexture);
+        Texture2D[] windowTextures = Resources.LoadAll<Texture2D>("Remould/Window");
+        InitListImg(windowTextures);
         remouldList.gameObject.SetActive(true);
     }
 
@@ -35,17 +35,17 @@ public class RemouldMenu : MonoBehaviour {
     /// children and childNum 3, children 0–2 are shown and 3–4 are hidden but still retyped.
     /// </summary>
     private void InitListChild(int childNum, ERemouldType type) {
-        int num = remouldList.childCount;
-        if (childNum <= num) {
-            for (int i = 0; i < num; i++) {
+        int existingCount = remouldList.childCount;
+        if (childNum <= existingCount) {
+            for (int i = 0; i < existingCount; i++) {
                 remouldList.GetChild(i).gameObject.SetActive(i < childNum);
                 RemouldItemButton itemRemoulder = remouldList.GetChild(i).GetComponent<RemouldItemButton>();
                 itemRemoulder.type = type;
                 itemRemoulder.screenShotImage = screenShot;
             }
-        } else if (childNum > num) {
+        } else if (childNum > existingCount) {
             for (int i = 0; i < childNum; i++) {
-                if (i < num) {
+                if (i < existingCount) {
                     remouldList.GetChild(i).gameObject.SetActive(true);
                     RemouldItemButton itemRemoulder = remouldList.GetChild(i).GetComponent<RemouldItemButton>();
                     itemRemoulder.type = type;

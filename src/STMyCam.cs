@@ -6,15 +6,15 @@ public class STMyCam : MonoBehaviour
 {
     WebCamTexture camTexture;
     CanvasScaler CanScaler;
-    Camera ca;
+    Camera cam;
     public GameObject img;
 
     void Start()
     {
-        ca = GetComponentInChildren<Camera>();
+        cam = GetComponentInChildren<Camera>();
         // Orthographic size is half the visible height, so with the quad scaled to the screen one
         // unit equals one pixel; a 1920 px high screen gives size 960.
-        ca.orthographicSize = Screen.height / 2f;
+        cam.orthographicSize = Screen.height / 2f;
         img.transform.localEulerAngles = new Vector3(0, 0, 0);
         StartCoroutine(CallCamera());
 
@@ -36,8 +36,7 @@ public class STMyCam : MonoBehaviour
             if (devices.Length > 0)
             {
                 // Always uses the first device.
-                string devicename = devices[0].name;
-                camTexture = new WebCamTexture(devicename, Screen.width, Screen.height);
+                camTexture = new WebCamTexture(devices[0].name, Screen.width, Screen.height);
                 img.GetComponent<MeshRenderer>().material.mainTexture = camTexture;
                 camTexture.Play();
             }
@@ -49,7 +48,7 @@ public class STMyCam : MonoBehaviour
         // Repeated every frame so the backdrop keeps filling the screen after a resize or
         // rotation.
         img.transform.localScale = new Vector3(Screen.width, Screen.height, 1);
-        ca.orthographicSize = Screen.height / 2f;
+        cam.orthographicSize = Screen.height / 2f;
         if (Screen.orientation == ScreenOrientation.Portrait)
         {
             img.transform.localEulerAngles = new Vector3(0, 0, 0);

@@ -13,7 +13,7 @@ public class ShowFPS : MonoBehaviour
     private float m_LastUpdateShowTime = 0f; //上一次更新帧率的时间;
     private float m_UpdateShowDeltaTime = 1f;//更新帧率的时间间隔;
 
-    private int m_FrameUpdate = 0;//当前帧;
+    private int m_FrameCount = 0;//上次更新帧率以来的帧数;
     private float m_FPS = 0;
 
     private bool isShow = false;
@@ -44,7 +44,7 @@ public class ShowFPS : MonoBehaviour
                 fps.gameObject.SetActive(isShow);
                 countTime = -1;
                 // Counting starts afresh when the display turns on.
-                m_FrameUpdate = 0;
+                m_FrameCount = 0;
                 m_LastUpdateShowTime = Time.realtimeSinceStartup;
             }
         }
@@ -57,13 +57,13 @@ public class ShowFPS : MonoBehaviour
         {
             return;
         }
-        m_FrameUpdate++;
+        m_FrameCount++;
         if (Time.realtimeSinceStartup - m_LastUpdateShowTime >= m_UpdateShowDeltaTime)
         {
             // The rate is frames divided by real elapsed seconds, which is not affected by
             // timeScale. For example, 58 frames over 1.02 s shows about 56.9.
-            m_FPS = m_FrameUpdate / (Time.realtimeSinceStartup - m_LastUpdateShowTime);
-            m_FrameUpdate = 0;
+            m_FPS = m_FrameCount / (Time.realtimeSinceStartup - m_LastUpdateShowTime);
+            m_FrameCount = 0;
             m_LastUpdateShowTime = Time.realtimeSinceStartup;
         }
         fps.text = m_FPS + "";

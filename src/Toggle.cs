@@ -31,7 +31,7 @@ public static class ToggleGroupExtensions
 		// With no match this falls back to the first toggle; an empty group throws here.
 		return ts[0];
 	}
-    public static Toggle GetToggle(this ToggleGroup group, int name)
+    public static Toggle GetToggle(this ToggleGroup group, int index)
     {
         return null;
     }

@@ -28,12 +28,12 @@ public class UIElasticityEffet : MonoBehaviour {
     //方向是否从上往下
     public float speed = 100f;
     //移动速度
-    private bool isCustom = true;
-    //是否为setActive方式
+    private bool isForward = true;
+    //方向是否为从左往右或从上往下
     private float deltaDis;
     //单个格子的距离
-    private float errorData = 0.05f;
-    //误差数据
+    private float tolerance = 0.05f;
+    //误差范围
     public enum typeEnum {
         horizontal, //水平
         vertical    //垂直
@@ -41,7 +41,7 @@ public class UIElasticityEffet : MonoBehaviour {
     
     
     /// <summary>
-    /// Init runs in Awake, so deltaDis and isCustom come from the Inspector values present at load;
+    /// Init runs in Awake, so deltaDis and isForward come from the Inspector values present at load;
     /// call Init again after changing type, direction or the grid.
     /// </summary>
     void Awake() {
@@ -58,20 +58,20 @@ public class UIElasticityEffet : MonoBehaviour {
 
         if (type == typeEnum.horizontal) {
             if (isLeftToRight) {
-                isCustom = true;
+                isForward = true;
             } 
             else {
-                isCustom = false;
+                isForward = false;
             }
             // One step of travel is a cell plus its gap, e.g. cellSize.x 100 and spacing.x 10 give
             // deltaDis 110.
             deltaDis =  gp.cellSize.x + gp.spacing.x;
         } else if (type == typeEnum.vertical) {
             if (isUpToDown) {
-                isCustom = true;
+                isForward = true;
             } 
             else {
-                isCustom = false;
+                isForward = false;
             }
             deltaDis = gp.cellSize.y + gp.spacing.y;
         }
@@ -91,7 +91,7 @@ public class UIElasticityEffet : MonoBehaviour {
         // Clicks stay blocked until the last cell's coroutine sets canClick back to true.
         MainMenu.canClick = false;
         if (type == typeEnum.horizontal) {
-            if (isCustom) {
+            if (isForward) {
                 // Starting at the last index makes the recursion walk down to child 0 first, so
                 // cells open in index order.
                 StartCoroutine(HorizontalMoveLR_Open( gridParent.childCount - 1));
@@ -100,7 +100,7 @@ public class UIElasticityEffet : MonoBehaviour {
                 StartCoroutine(HorizontalMoveRL_Open(0));
             }
         } else if (type == typeEnum.vertical) {
-            if (isCustom) {
+            if (isForward) {
                 StartCoroutine(VerticalMoveUD_Open(gridParent.childCount-1));
             }
             else {
@@ -121,7 +121,7 @@ public class UIElasticityEffet : MonoBehaviour {
         EventManager.Instance().TriggerListener<StartElasticityEvent>("StartElasticityEvent",new StartElasticityEvent(transform.name,false));
         MainMenu.canClick = false;
         if (type == typeEnum.horizontal) {
-            if (isCustom) {
+            if (isForward) {
                 // Starting at index 0 makes the recursion reach the last child first, so cells
                 // close in reverse of their opening order.
                 StartCoroutine(HorizontalMoveRL_Close(0));
@@ -130,7 +130,7 @@ public class UIElasticityEffet : MonoBehaviour {
                 StartCoroutine(HorizontalMoveLR_Close(gridParent.childCount - 1));
             }
         } else if (type == typeEnum.vertical) {
-            if (isCustom) {
+            if (isForward) {
                 StartCoroutine(VerticalMoveDU_Close(0));
             }
             else {
@@ -150,37 +150,37 @@ public class UIElasticityEffet : MonoBehaviour {
     /// <summary>
     /// 列式从右往左关闭
     /// </summary>
-    /// <param name="childCount"></param>
+    /// <param name="index"></param>
     /// <returns></returns>
-    IEnumerator HorizontalMoveRL_Close( int childCount) {
+    IEnumerator HorizontalMoveRL_Close( int index) {
         // Each cell waits for the higher-index cell to finish, because yield return StartCoroutine
         // suspends until the inner coroutine ends.
-        if (childCount < gridParent.childCount - 1) {
-            yield return StartCoroutine(HorizontalMoveRL_Close(childCount + 1));
+        if (index < gridParent.childCount - 1) {
+            yield return StartCoroutine(HorizontalMoveRL_Close(index + 1));
         }
         // An empty gridParent fails here, because GetChild is called with an index that has no
         // child.
-        float oldPosition_x = gridParent.GetChild(childCount).localPosition.x;
-        float y = gridParent.GetChild(childCount).localPosition.y;
-        float z = gridParent.GetChild(childCount).localPosition.z;
+        float oldPosition_x = gridParent.GetChild(index).localPosition.x;
+        float y = gridParent.GetChild(index).localPosition.y;
+        float z = gridParent.GetChild(index).localPosition.z;
         float currentPosition_x = oldPosition_x;
         // The loop steps a whole speed per frame, so it can overshoot; e.g. deltaDis 110 and speed
         // 100 take two frames to reach -200, and the next line snaps the cell to -110.
-        while (currentPosition_x - (oldPosition_x-deltaDis) > errorData) {
+        while (currentPosition_x - (oldPosition_x-deltaDis) > tolerance) {
             isMoving = true;
-            gridParent.GetChild(childCount).localPosition -= new Vector3(speed, 0f, 0f);
-            currentPosition_x = gridParent.GetChild(childCount).localPosition.x;
+            gridParent.GetChild(index).localPosition -= new Vector3(speed, 0f, 0f);
+            currentPosition_x = gridParent.GetChild(index).localPosition.x;
             yield return 0;
         }
         // Snapping to the exact target keeps later opens and closes from drifting by the
         // overshoot.
-        gridParent.GetChild(childCount).localPosition = new Vector3(oldPosition_x - deltaDis, y, z);
+        gridParent.GetChild(index).localPosition = new Vector3(oldPosition_x - deltaDis, y, z);
         // A closed cell is hidden by scale rather than SetActive, so the GridLayoutGroup still
         // counts it.
-        gridParent.GetChild(childCount).localScale = Vector3.zero;
+        gridParent.GetChild(index).localScale = Vector3.zero;
         // Only the cell that finishes last ends the sequence, re-enables clicks and raises the end
         // event.
-        if (childCount == 0) {
+        if (index == 0) {
             isMoving = false;
             gridParent.localScale = Vector3.one;
             MainMenu.canClick = true;
@@ -194,29 +194,29 @@ public class UIElasticityEffet : MonoBehaviour {
     /// <summary>
     /// 列式从左往右打开
     /// </summary>
-    /// <param name="childCount"></param>
+    /// <param name="index"></param>
     /// <returns></returns>
-    IEnumerator HorizontalMoveLR_Open(int childCount) {
-        if (childCount > 0) {
-            yield return StartCoroutine(HorizontalMoveLR_Open(childCount - 1));
+    IEnumerator HorizontalMoveLR_Open(int index) {
+        if (index > 0) {
+            yield return StartCoroutine(HorizontalMoveLR_Open(index - 1));
         }
-        float oldPosition_x = gridParent.GetChild(childCount).localPosition.x;
-        float y = gridParent.GetChild(childCount).localPosition.y;
-        float z = gridParent.GetChild(childCount).localPosition.z;
+        float oldPosition_x = gridParent.GetChild(index).localPosition.x;
+        float y = gridParent.GetChild(index).localPosition.y;
+        float z = gridParent.GetChild(index).localPosition.z;
         float currentPosition_x = oldPosition_x;
 		// The cell is made visible before it starts moving, so it slides into view instead of
 		// appearing at its end position.
-		gridParent.GetChild(childCount).localScale = Vector3.one;
-        while (oldPosition_x + deltaDis - currentPosition_x > errorData) {
+		gridParent.GetChild(index).localScale = Vector3.one;
+        while (oldPosition_x + deltaDis - currentPosition_x > tolerance) {
             isMoving = true;
-            gridParent.GetChild(childCount).localPosition += new Vector3(speed, 0f, 0f);
-            currentPosition_x = gridParent.GetChild(childCount).localPosition.x;
+            gridParent.GetChild(index).localPosition += new Vector3(speed, 0f, 0f);
+            currentPosition_x = gridParent.GetChild(index).localPosition.x;
             yield return 0;
         }
         // This reverses the -deltaDis shift applied by HorizontalMoveRL_Close, so each cell
         // returns to its open position.
-        gridParent.GetChild(childCount).localPosition = new Vector3(oldPosition_x + deltaDis, y, z);
-        if (childCount == gridParent.childCount-1) {
+        gridParent.GetChild(index).localPosition = new Vector3(oldPosition_x + deltaDis, y, z);
+        if (index == gridParent.childCount-1) {
             isMoving = false;
             MainMenu.canClick = true;
             EventManager.Instance().TriggerListener<EndElasticityEvent>("EndElasticityEvent",new EndElasticityEvent(transform.name,true));
@@ -228,25 +228,25 @@ public class UIElasticityEffet : MonoBehaviour {
     /// <summary>
     /// 列式从左往右关闭
     /// </summary>
-    /// <param name="childCount"></param>
+    /// <param name="index"></param>
     /// <returns></returns>
-    IEnumerator HorizontalMoveLR_Close(int childCount) {
-        if (childCount > 0) {
-            yield return StartCoroutine(HorizontalMoveLR_Close(childCount - 1));
+    IEnumerator HorizontalMoveLR_Close(int index) {
+        if (index > 0) {
+            yield return StartCoroutine(HorizontalMoveLR_Close(index - 1));
         }
-        float oldPosition_x = gridParent.GetChild(childCount).localPosition.x;
-        float y = gridParent.GetChild(childCount).localPosition.y;
-        float z = gridParent.GetChild(childCount).localPosition.z;
+        float oldPosition_x = gridParent.GetChild(index).localPosition.x;
+        float y = gridParent.GetChild(index).localPosition.y;
+        float z = gridParent.GetChild(index).localPosition.z;
         float currentPosition_x = oldPosition_x;
-        while(oldPosition_x + deltaDis - currentPosition_x > errorData) {
+        while(oldPosition_x + deltaDis - currentPosition_x > tolerance) {
             isMoving = true;
-            gridParent.GetChild(childCount).localPosition += new Vector3(speed, 0f, 0f);
-            currentPosition_x = gridParent.GetChild(childCount).localPosition.x;
+            gridParent.GetChild(index).localPosition += new Vector3(speed, 0f, 0f);
+            currentPosition_x = gridParent.GetChild(index).localPosition.x;
             yield return 0;
         }
-        gridParent.GetChild(childCount).localPosition = new Vector3(oldPosition_x + deltaDis, y, z);
-        gridParent.GetChild(childCount).localScale = Vector3.zero;    
-        if (childCount == gridParent.childCount-1) {
+        gridParent.GetChild(index).localPosition = new Vector3(oldPosition_x + deltaDis, y, z);
+        gridParent.GetChild(index).localScale = Vector3.zero;    
+        if (index == gridParent.childCount-1) {
             isMoving = false;
             gridParent.localScale = Vector3.one;
             MainMenu.canClick = true;
@@ -260,26 +260,26 @@ public class UIElasticityEffet : MonoBehaviour {
     /// <summary>
     /// 列式从右往左开启
     /// </summary>
-    /// <param name="childCount"></param>
+    /// <param name="index"></param>
     /// <returns></returns>
-    IEnumerator HorizontalMoveRL_Open(int childCount) {
+    IEnumerator HorizontalMoveRL_Open(int index) {
         // Higher-index cells open first, matching the reverse order HorizontalMoveLR_Close used.
-        if (childCount < gridParent.childCount-1) {
-            yield return StartCoroutine(HorizontalMoveRL_Open(childCount + 1));
+        if (index < gridParent.childCount-1) {
+            yield return StartCoroutine(HorizontalMoveRL_Open(index + 1));
         }
-        float oldPosition_x = gridParent.GetChild(childCount).localPosition.x;
-        float y = gridParent.GetChild(childCount).localPosition.y;
-        float z = gridParent.GetChild(childCount).localPosition.z;
+        float oldPosition_x = gridParent.GetChild(index).localPosition.x;
+        float y = gridParent.GetChild(index).localPosition.y;
+        float z = gridParent.GetChild(index).localPosition.z;
         float currentPosition_x = oldPosition_x;
-        gridParent.GetChild(childCount).localScale = Vector3.one;
-        while(currentPosition_x - (oldPosition_x-deltaDis) > errorData) {
+        gridParent.GetChild(index).localScale = Vector3.one;
+        while(currentPosition_x - (oldPosition_x-deltaDis) > tolerance) {
             isMoving = true;
-            gridParent.GetChild(childCount).localPosition -= new Vector3(speed, 0f, 0f);
-            currentPosition_x = gridParent.GetChild(childCount).localPosition.x;
+            gridParent.GetChild(index).localPosition -= new Vector3(speed, 0f, 0f);
+            currentPosition_x = gridParent.GetChild(index).localPosition.x;
             yield return 0;
         }
-        gridParent.GetChild(childCount).localPosition = new Vector3(oldPosition_x - deltaDis, y, z);
-        if (childCount == 0) {
+        gridParent.GetChild(index).localPosition = new Vector3(oldPosition_x - deltaDis, y, z);
+        if (index == 0) {
             isMoving = false;
             MainMenu.canClick = true;
             EventManager.Instance().TriggerListener<EndElasticityEvent>("EndElasticityEvent",new EndElasticityEvent(transform.name,true));
@@ -291,26 +291,26 @@ public class UIElasticityEffet : MonoBehaviour {
     /// <summary>
     /// 行式从上往下关闭
     /// </summary>
-    /// <param name="childCount"></param>
+    /// <param name="index"></param>
     /// <returns></returns>
-    IEnumerator VerticalMoveUD_Close(int childCount) {
-        if (childCount > 0) {
-            yield return StartCoroutine(VerticalMoveUD_Close(childCount - 1));
+    IEnumerator VerticalMoveUD_Close(int index) {
+        if (index > 0) {
+            yield return StartCoroutine(VerticalMoveUD_Close(index - 1));
         }
-        float oldPosition_y = gridParent.GetChild(childCount).localPosition.y;
-        float x = gridParent.GetChild(childCount).localPosition.x;
-        float z = gridParent.GetChild(childCount).localPosition.z;
+        float oldPosition_y = gridParent.GetChild(index).localPosition.y;
+        float x = gridParent.GetChild(index).localPosition.x;
+        float z = gridParent.GetChild(index).localPosition.z;
         float currentPosition_y = oldPosition_y;
         // Positive y is up, so this moves each cell down by deltaDis.
-        while (currentPosition_y - (oldPosition_y-deltaDis) > errorData) {
+        while (currentPosition_y - (oldPosition_y-deltaDis) > tolerance) {
             isMoving = true;
-            gridParent.GetChild(childCount).localPosition -= new Vector3(0f, speed, 0f);
-            currentPosition_y = gridParent.GetChild(childCount).localPosition.y;
+            gridParent.GetChild(index).localPosition -= new Vector3(0f, speed, 0f);
+            currentPosition_y = gridParent.GetChild(index).localPosition.y;
             yield return 0;
         }
-        gridParent.GetChild(childCount).localPosition = new Vector3(x , oldPosition_y - deltaDis, z);
-        gridParent.GetChild(childCount).localScale = Vector3.zero;
-        if (childCount == gridParent.childCount-1) {
+        gridParent.GetChild(index).localPosition = new Vector3(x , oldPosition_y - deltaDis, z);
+        gridParent.GetChild(index).localScale = Vector3.zero;
+        if (index == gridParent.childCount-1) {
             isMoving = false;
             gridParent.localScale = Vector3.one;
             MainMenu.canClick = true;
@@ -323,27 +323,27 @@ public class UIElasticityEffet : MonoBehaviour {
     /// <summary>
     /// 行式从下往上打开
     /// </summary>
-    /// <param name="childCount"></param>
+    /// <param name="index"></param>
     /// <returns></returns>
-    IEnumerator VerticalMoveDU_Open(int childCount) {
-        // Index childCount - 1 moves first; child 0 finishes last and ends the sequence.
-        if (childCount < gridParent.childCount - 1) {
-            yield return StartCoroutine(VerticalMoveDU_Open(childCount + 1));   
+    IEnumerator VerticalMoveDU_Open(int index) {
+        // Index gridParent.childCount - 1 moves first; child 0 finishes last and ends the sequence.
+        if (index < gridParent.childCount - 1) {
+            yield return StartCoroutine(VerticalMoveDU_Open(index + 1));   
         }
-        float oldPosition_y = gridParent.GetChild(childCount).localPosition.y;
-        float x = gridParent.GetChild(childCount).localPosition.x;
-        float z = gridParent.GetChild(childCount).localPosition.z;
+        float oldPosition_y = gridParent.GetChild(index).localPosition.y;
+        float x = gridParent.GetChild(index).localPosition.x;
+        float z = gridParent.GetChild(index).localPosition.z;
         float currentPosition_y = oldPosition_y;
-        gridParent.GetChild(childCount).localScale = Vector3.one;
+        gridParent.GetChild(index).localScale = Vector3.one;
         // This undoes the downward shift of VerticalMoveUD_Close by moving up by deltaDis.
-        while (oldPosition_y + deltaDis - currentPosition_y > errorData) {
+        while (oldPosition_y + deltaDis - currentPosition_y > tolerance) {
             isMoving = true;
-            gridParent.GetChild(childCount).localPosition += new Vector3(0f, speed, 0f);
-            currentPosition_y = gridParent.GetChild(childCount).localPosition.y;
+            gridParent.GetChild(index).localPosition += new Vector3(0f, speed, 0f);
+            currentPosition_y = gridParent.GetChild(index).localPosition.y;
             yield return 0;
         }
-        gridParent.GetChild(childCount).localPosition = new Vector3(x, oldPosition_y+deltaDis, z);
-        if (childCount == 0) {
+        gridParent.GetChild(index).localPosition = new Vector3(x, oldPosition_y+deltaDis, z);
+        if (index == 0) {
             isMoving = false;
             MainMenu.canClick = true;
             EventManager.Instance().TriggerListener<EndElasticityEvent>("EndElasticityEvent",new EndElasticityEvent(transform.name,true));
@@ -355,25 +355,25 @@ public class UIElasticityEffet : MonoBehaviour {
     /// <summary>
     /// 行式从下往上关闭
     /// </summary>
-    /// <param name="childCount"></param>
+    /// <param name="index"></param>
     /// <returns></returns>
-    IEnumerator VerticalMoveDU_Close(int childCount) {
-        if (childCount < gridParent.childCount - 1) {
-            yield return StartCoroutine(VerticalMoveDU_Close(childCount + 1));   
+    IEnumerator VerticalMoveDU_Close(int index) {
+        if (index < gridParent.childCount - 1) {
+            yield return StartCoroutine(VerticalMoveDU_Close(index + 1));   
         }
-        float oldPosition_y = gridParent.GetChild(childCount).localPosition.y;
-        float x = gridParent.GetChild(childCount).localPosition.x;
-        float z = gridParent.GetChild(childCount).localPosition.z;
+        float oldPosition_y = gridParent.GetChild(index).localPosition.y;
+        float x = gridParent.GetChild(index).localPosition.x;
+        float z = gridParent.GetChild(index).localPosition.z;
         float currentPosition_y = oldPosition_y;
-        while(oldPosition_y + deltaDis - currentPosition_y > errorData) {
+        while(oldPosition_y + deltaDis - currentPosition_y > tolerance) {
             isMoving = true;
-            gridParent.GetChild(childCount).localPosition += new Vector3(0, speed, 0f);
-            currentPosition_y = gridParent.GetChild(childCount).localPosition.y;
+            gridParent.GetChild(index).localPosition += new Vector3(0, speed, 0f);
+            currentPosition_y = gridParent.GetChild(index).localPosition.y;
             yield return 0;
         }
-        gridParent.GetChild(childCount).localPosition = new Vector3(x, oldPosition_y + deltaDis, z);
-        gridParent.GetChild(childCount).localScale = Vector3.zero;
-        if (childCount == 0) {
+        gridParent.GetChild(index).localPosition = new Vector3(x, oldPosition_y + deltaDis, z);
+        gridParent.GetChild(index).localScale = Vector3.zero;
+        if (index == 0) {
             isMoving = false;
             gridParent.localScale = Vector3.one;
             MainMenu.canClick = true;
@@ -383,24 +383,24 @@ public class UIElasticityEffet : MonoBehaviour {
         }  
     }
 
-    IEnumerator VerticalMoveUD_Open(int childCount) {
-        if (childCount > 0) {
-            yield return StartCoroutine(VerticalMoveUD_Open(childCount - 1));   
+    IEnumerator VerticalMoveUD_Open(int index) {
+        if (index > 0) {
+            yield return StartCoroutine(VerticalMoveUD_Open(index - 1));   
         }
-        float oldPosition_y = gridParent.GetChild(childCount).localPosition.y;
-        float x = gridParent.GetChild(childCount).localPosition.x;
-        float z = gridParent.GetChild(childCount).localPosition.z;
+        float oldPosition_y = gridParent.GetChild(index).localPosition.y;
+        float x = gridParent.GetChild(index).localPosition.x;
+        float z = gridParent.GetChild(index).localPosition.z;
         float currentPosition_y = oldPosition_y;
-		gridParent.GetChild(childCount).localScale = Vector3.one;
+		gridParent.GetChild(index).localScale = Vector3.one;
         // The loop goes downward by deltaDis, undoing VerticalMoveDU_Close's upward shift.
-        while (currentPosition_y - (oldPosition_y-deltaDis)  > errorData) {
+        while (currentPosition_y - (oldPosition_y-deltaDis)  > tolerance) {
             isMoving = true;
-            gridParent.GetChild(childCount).localPosition -= new Vector3(0f, speed, 0f);
-            currentPosition_y = gridParent.GetChild(childCount).localPosition.y;
+            gridParent.GetChild(index).localPosition -= new Vector3(0f, speed, 0f);
+            currentPosition_y = gridParent.GetChild(index).localPosition.y;
             yield return 0;
         }
-        gridParent.GetChild(childCount).localPosition = new Vector3(x , oldPosition_y - deltaDis, z);
-        if (childCount == gridParent.childCount - 1) {
+        gridParent.GetChild(index).localPosition = new Vector3(x , oldPosition_y - deltaDis, z);
+        if (index == gridParent.childCount - 1) {
             isMoving = false;
             MainMenu.canClick = true;
             EventManager.Instance().TriggerListener<EndElasticityEvent>("EndElasticityEvent",new EndElasticityEvent(transform.name,true));

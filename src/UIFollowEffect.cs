@@ -40,7 +40,7 @@ public class UIFollowEffect : MonoBehaviour {
         EventManager.Instance().AddListener<StartElasticityEvent>("StartElasticityEvent",StartElasticityEventCallBack);
         EventManager.Instance().AddListener<EndElasticityEvent>("EndElasticityEvent",EndElasticityEventCallBack);
         //计算关闭状态的位置和打开状态的位置 方便菜单在目标菜单的打开关闭时而移动
-        pos_close = listBtn.transform.localPosition;
+        pos_close = listBtn.localPosition;
         pos_open = pos_close;
         // The open position is shifted right by the full width of the target grid plus 2, e.g.
         // cell 100, spacing 10 and 4 children give 442.
