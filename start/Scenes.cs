@@ -27,8 +27,7 @@ namespace Start
 
         static GameObject UI(string name, Transform parent, params Type[] components)
         {
-            GameObject go = new GameObject(name, typeof(RectTransform));
-            return Place(go, parent, components);
+            return Place(new GameObject(name, typeof(RectTransform)), parent, components);
         }
 
         static GameObject Obj(string name, Transform parent, params Type[] components)

@@ -20,11 +20,6 @@ namespace Start
         /// has no phone app, the IDs are CarSelect's Inspector values instead. The stand-in server
         /// must be reachable through WWW_SERVER.
         /// </summary>
-        public static void Launch(string json, string platform, string dataPath)
-        {
-            Launch(json, platform, dataPath, NetworkReachability.ReachableViaLocalAreaNetwork);
-        }
-
         public static void Launch(string json, string platform, string dataPath, NetworkReachability network)
         {
             Host.Reset();
@@ -61,7 +56,7 @@ namespace Start
             {
                 return true;
             }
-            string path = words.Length > 1 ? words[1] : string.Empty;
+            string arg = words.Length > 1 ? words[1] : string.Empty;
             // click and show take the rest of the line, as a path may hold a space.
             string rest = line.Trim().Substring(words[0].Length).Trim();
             switch (words[0])
@@ -70,31 +65,31 @@ namespace Start
                     Click(rest);
                     break;
                 case "type":
-                    Find(path).GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty;
+                    Find(arg).GetComponent<InputField>().text = words.Length > 2 ? words[2] : string.Empty;
                     Host.Frame();
                     break;
                 case "pick":
-                    Click(path);
-                    Click(path + "/Dropdown List/Item " + words[2]);
+                    Click(arg);
+                    Click(arg + "/Dropdown List/Item " + words[2]);
                     break;
                 case "touch":
                     Touch(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
                     break;
                 case "key":
-                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), path));
+                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
                     Host.Frame();
                     break;
                 case "wait":
-                    Host.Run(float.Parse(path, CultureInfo.InvariantCulture));
+                    Host.Run(float.Parse(arg, CultureInfo.InvariantCulture));
                     break;
                 case "show":
                     Host.Output(Show(rest));
                     break;
                 case "network":
-                    Application.internetReachability = path == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                    Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                     break;
                 case "location":
-                    Location(path, words.Length > 2 ? words[2] : null);
+                    Location(arg, words.Length > 2 ? words[2] : null);
                     break;
                 case "quit":
                     return false;

@@ -25,7 +25,6 @@ public class ArrowTests
         Run.Do("click MainCanvas/resetcar");
         Assert.Equal("请点击屏幕来放置车辆", Run.Text("MainCanvas/resetcarText"));
         Assert.False(CarTrans.canControlCar);
-        Transform carBase = Run.Find("1001Prefab/base").transform;
         Run.Do("touch 500,500", "touch 500,500:50,0", "touch");
         Assert.Equal(string.Empty, Run.Text("MainCanvas/resetcarText"));
         Assert.True(CarTrans.canControlCar);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's maths value types (UnityEngine.Vector2/3/4, Quaternion, Matrix4x4, Mathf,
+// Stand-in for Unity's maths value types (UnityEngine.Vector2/3, Quaternion, Matrix4x4, Mathf,
 // Color, Rect): plain structs with real arithmetic. Euler angles use Unity's convention
 // (degrees; rotation applied Z first, then X, then Y; angles read back in 0..360).
 using System;

@@ -24,9 +24,9 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b)
         {
-            bool an = !IsAlive(a);
-            bool bn = !IsAlive(b);
-            if (an || bn) return an && bn;
+            bool aDead = !IsAlive(a);
+            bool bDead = !IsAlive(b);
+            if (aDead || bDead) return aDead && bDead;
             return ReferenceEquals(a, b);
         }
 

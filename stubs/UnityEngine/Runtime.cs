@@ -331,7 +331,7 @@ namespace UnityEngine
                 Debug.LogException(e);
                 return;
             }
-            if (r is IEnumerator e2 && c is MonoBehaviour mb) StartCoroutine(mb, e2, null);
+            if (r is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine, null);
         }
 
         internal static void SafeCall(Action a)

@@ -388,7 +388,7 @@ namespace UnityEngine.UI
 
         public virtual void OnBeginDrag(PointerEventData eventData) { m_Dragging = IsActive(); }
 
-        // Moves the content with the pointer along the allowed axes, kept within the view.
+        // Moves the content with the pointer on both axes, kept within the view.
         public virtual void OnDrag(PointerEventData eventData)
         {
             if (!m_Dragging || !IsActive() || content == null) return;
