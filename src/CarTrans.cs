@@ -76,8 +76,8 @@ public class CarTrans : MonoBehaviour {
                 //不是incarball，就是base
                 //滑动方向
                 float alignment = Vector2.Dot(Input.GetTouch(0).deltaPosition.normalized, Input.GetTouch(1).deltaPosition.normalized);
-                // A positive dot product means both fingers are moving the same way, so this is alignment
-                // two-finger pan; alignment non-positive one is alignment pinch.
+                // A positive dot product means both fingers are moving the same way, so this is a
+                // two-finger pan; a non-positive one is a pinch.
                 if (alignment > 0)
                 {
                     this.Move();

@@ -88,7 +88,7 @@ public class WatchLogManager
 
 	#region 公共方法
 	/// <summary>
-	/// Fire-and-forget form PostWithoutCallback that is skipped when offline and discards the response body.
+	/// Fire-and-forget form POST that is skipped when offline and discards the response body.
 	/// </summary>
 	private IEnumerator PostWithoutCallback(string url, Dictionary<string, string> post)
 	{
